@@ -1,0 +1,245 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// The first press enlarges the pet, plays its sound and tints it green; it shrinks back after 60%
+/// of the clip length.
+/// </summary>
+public class PetSound : MonoBehaviour
+{
+    public enum pet { dog, bird, cat };
+    public pet type;
+    public int index;
+    public TweenScale tw;
+    public UI2DSprite spr;
+    public Collider col;
+    private float soundDuration;
+    public bool playing;
+
+
+    public void PlaySound()
+    {
+        if (!playing)
+        {
+            playing = true;
+            // Disabling the collider blocks new presses until the close-up finishes or OnDisable
+            // restores it.
+            col.enabled = false;
+            tw.PlayForward();
+            tw.enabled = true;
+            spr.depth = 8;
+
+            soundDuration = MenuSound.instance.PlayPetSound(type.ToString(), index);
+            soundDuration *= 0.6f;
+            // Registering here lets MenuSound close this pet when a different pet is pressed.
+            MenuSound.instance.ps = this;
+            Invoke("CloseUp", soundDuration);
+            Invoke("SetGreen", 0.2f);
+        }
+    }
+
+    public void CloseUp()
+    {
+        StartCoroutine("_CloseUp");
+    }
+
+
+    IEnumerator _CloseUp()
+    {
+        // The playing check makes a second CloseUp, from the timer or from MenuSound, do nothing.
+        if (playing)
+        {
+            playing = false;
+            tw.PlayReverse();
+            yield return new WaitForSeconds(tw.duration);
+            spr.color = Color.white;
+            col.enabled = true;
+            spr.depth = 7;
+        }
+    }
+
+    void OnDisable()
+    {
+        // A disabled collider means the pet was caught mid-animation, so its state is reset
+        // directly because coroutines stop when the object is disabled.
+        if (!col.enabled)
+        {
+            print("HARD CLOSEUP");
+            playing = false;
+            spr.color = Color.white;
+            col.enabled = true;
+            // This sets depth 1, while a normal close-up sets depth 7.
+            spr.depth = 1;
+            transform.localScale = Vector3.one;
+        }
+    }
+
+    void SetGreen()
+    {
+        spr.color = Color.green;
+    }
+}
+public class MenuSound : MonoBehaviour
+{
+
+    public static MenuSound instance;
+
+    public AudioSource audia;
+    public AudioSource dynamo;
+    public AudioClip[] clip;
+
+    public AudioSource petCorp;
+    private bool petCorpActive;
+
+    public AudioSource upgrader;
+    public AudioClip upgradeShop;
+
+    public AudioClip[] dogSound;
+    public AudioClip[] birdSound;
+    public AudioClip[] catSound;
+
+    public AudioSource[] allSFXSrc;
+
+    private int lastIndex;
+    [HideInInspector]
+    public PetSound ps;   //used to close up if another pet is pressed while it is not closed
+
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    #region SFX
+
+    /// <summary>
+    /// Each method plays a fixed slot of clip, so the order of clips set in the Inspector must
+    /// match these indices.
+    /// </summary>
+    public void NoPetrol() { audia.PlayOneShot(clip[0]);}
+    public void BubblePop() { audia.PlayOneShot(clip[1]); }
+    /// <summary>
+    /// Pitch and volume set on dynamo stay in effect for every later sound played through it.
+    /// </summary>
+    public void PetrolFill(float pitch) { dynamo.pitch = pitch; dynamo.PlayOneShot(clip[2]); }
+    public void PetrolFull() { audia.PlayOneShot(clip[3]); }
+    public void ConfirmBuy() { audia.PlayOneShot(clip[4]); }
+    public void BuyError() { audia.PlayOneShot(clip[5]); }
+    public void MoneyFill(float pitch) { dynamo.pitch = pitch; dynamo.volume = 0.3f; dynamo.PlayOneShot(clip[6]); }
+    public void CoinComplete() { dynamo.PlayOneShot(clip[7]); }
+    public void WingWing() { audia.PlayOneShot(clip[8]); }
+    public void UsePetrol() { audia.PlayOneShot(clip[9]); }
+    public void CoinDrop() { audia.PlayOneShot(clip[11]); }
+    public void WhooshLow() { audia.PlayOneShot(clip[12]); }
+    public void WhooshHigh() { audia.PlayOneShot(clip[15]); }
+    public void CoinSack() { audia.PlayOneShot(clip[13]); }
+    public void FoodSack() { audia.PlayOneShot(clip[14]); }
+    public void TwoX() { audia.PlayOneShot(clip[16]); }
+    public void PayRise() { audia.PlayOneShot(clip[17]); }
+    public void GiftSound() { audia.PlayOneShot(clip[22]); }
+    public void ButtonClick() { audia.PlayOneShot(clip[23]); }
+    public void ResetSound() { audia.PlayOneShot(clip[24]); }
+    public void Turbo() { audia.PlayOneShot(clip[25]); }
+    public void MenuPop() { audia.PlayOneShot(clip[26]); }
+
+    public void Upgrader() { upgrader.clip = upgradeShop; upgrader.Play(); }
+
+    #endregion
+    void Start()
+    {
+        SoundCheck();
+    }
+
+    void SoundCheck()
+    {
+        // Enabled states are read once at Start, so changing the settings later does not reach
+        // these sources.
+        petCorp.enabled = SoundMaster.bgmOn;
+
+        foreach (AudioSource es in allSFXSrc)
+        {
+            es.enabled = SoundMaster.sfxOn;
+        }
+    }
+
+    public void PlayPetCorp()
+    {
+        StartCoroutine("_RaisePetCorp");
+    }
+
+    public void DuckPetCorp()
+    {
+        StartCoroutine("_DuckPetCorp");
+    }
+
+    /// <summary>
+    /// The petCorpActive flag makes repeated raise calls do nothing, and each fade stops the
+    /// opposite one so the two never fight over the volume.
+    /// </summary>
+    IEnumerator _RaisePetCorp()
+    {
+        if (!petCorpActive)
+        {
+            StopCoroutine("_DuckPetCorp");
+            petCorpActive = true;
+            // Volume rises at 2 per second, so a full fade from 0 takes about half a second.
+            while (petCorp.volume < 1f)
+            {
+                petCorp.volume += Time.deltaTime * 2f;
+                yield return null;
+            }
+        }
+    }
+
+    IEnumerator _DuckPetCorp()
+    {
+        if (petCorpActive)
+        {
+            StopCoroutine("_RaisePetCorp");
+            petCorpActive = false;
+            while (petCorp.volume > 0f)
+            {
+                petCorp.volume -= Time.deltaTime * 2f ;
+                yield return null;
+            }
+        }
+    }
+
+    public float PlayPetSound(string pet, int index)
+    {
+        // Closes the previously pressed pet only when a pet with a different index is pressed.
+        if (ps != null && ps.index != index && ps.playing)
+        {
+            ps.CloseUp();
+        }
+
+        AudioClip clip = null;
+        // Any name other than dog, bird or cat leaves clip null, and clip.length then throws.
+        switch (pet)
+        {
+            case "dog" : clip = dogSound[index]; break;
+            case "bird": clip = birdSound[index]; break;
+            case "cat": clip = catSound[index]; break;
+        }
+        lastIndex = index;
+        upgrader.clip = clip;
+        upgrader.Play();
+        // The clip length is returned so the caller can time its close-up.
+        return clip.length;
+    }
+
+     public void PlayCapital(float p)
+    {
+        dynamo.pitch = p; dynamo.PlayOneShot(clip[18], 0.5f);
+    }
+
+     public void PlayCaching()
+     {
+         audia.PlayOneShot(clip[19]);
+     }
+     public void Winner()
+     {
+         audia.PlayOneShot(clip[20]);
+     }
+     public void StartCapital() { audia.PlayOneShot(clip[21]); }
+}
