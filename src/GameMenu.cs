@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using AppAdvisory.Ads;
-using fenleRex.Analytics;
 using TMPro;
 
 //Handles the pause menu for the level.

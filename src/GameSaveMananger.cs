@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using AppAdvisory.Ads;
-using fenleRex.Analytics;
 
 //For users settings - not game progress.
 public class GameSaveMananger : MonoBehaviour
