@@ -68,6 +68,17 @@ namespace UnityEngine
             }
             return null;
         }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject go in Engine.Objects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components) if (c is T && !c.destroyed) list.Add((T)(Object)c);
+            }
+            return list.ToArray();
+        }
     }
 
     public sealed class GameObject : Object
