@@ -64,6 +64,15 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { objects.Add(go); }
 
+        /// <summary>Makes objects as a scene file would: their scripts wake only once they are in a loaded scene.</summary>
+        public static T Unawake<T>(Func<T> make)
+        {
+            bool was = building;
+            building = true;
+            try { return make(); }
+            finally { building = was; }
+        }
+
         /// <summary>Turns an object and its children into an asset (a prefab): out of the scene.</summary>
         public static void MakeAsset(GameObject go)
         {
@@ -338,6 +347,11 @@ namespace UnityEngine
         /// <summary>Clears everything: objects, coroutines, invokes, the clock (a fresh start for the host).</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();

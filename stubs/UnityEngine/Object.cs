@@ -110,7 +110,7 @@ namespace UnityEngine
             get
             {
                 if (destroyed || asset) return false;
-                for (Transform t = transform; t != null; t = t.parentT) if (!t.gameObject.active) return false;
+                for (Transform t = transform; t != null; t = t.parentT) if (!t.gameObject.active || t.gameObject.asset) return false;
                 return true;
             }
         }

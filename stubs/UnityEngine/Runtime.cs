@@ -120,12 +120,12 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Every line the game logs also goes here (the host and tests read it).</summary>
-        public static event Action<string> logged;
+        /// <summary>Where the log goes (the host sets it); standard output when unset.</summary>
+        public static Action<string> output;
         internal static void Write(string line)
         {
-            Console.WriteLine(line);
-            if (logged != null) logged(line);
+            if (output != null) output(line);
+            else Console.WriteLine(line);
         }
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
