@@ -19,9 +19,11 @@ namespace Host
         readonly TextWriter output;
 
         /// <summary>A fresh start of the game with the save in that file: the scenes registered, _MainMenu loaded.</summary>
-        public Game(string prefsFile, TextWriter output)
+        public Game(string prefsFile, TextWriter output, int screenWidth = 1080, int screenHeight = 1920)
         {
             this.output = output;
+            UnityEngine.Screen.width = screenWidth;
+            UnityEngine.Screen.height = screenHeight;
             Debug.output = line => output.WriteLine(line);
             Engine.Reset();
             ResetStatics(typeof(Cup).Assembly);
@@ -149,13 +151,56 @@ namespace Host
             Engine.Step();
         }
 
-        static void Mouse(string what, float x, float y)
+        GameObject pressed;
+
+        // The pointer, and the engine's mouse messages to the collider under it.
+        void Mouse(string what, float x, float y)
         {
             Vector3 p = new Vector3(x, y, 0);
-            if (what == "down") Input.SetMouseButton(0, true, p);
-            else if (what == "up") Input.SetMouseButton(0, false, p);
-            else Input.mousePosition = p;
+            if (what == "down")
+            {
+                Input.SetMouseButton(0, true, p);
+                pressed = Under(p);
+                Engine.Send(pressed, "OnMouseDown");
+            }
+            else if (what == "up")
+            {
+                Input.SetMouseButton(0, false, p);
+                Engine.Send(pressed, "OnMouseUp");
+                pressed = null;
+            }
+            else
+            {
+                Input.mousePosition = p;
+                Engine.Send(pressed, "OnMouseDrag");
+            }
             Engine.Step();
+        }
+
+        /// <summary>The nearest object whose box or circle collider holds the screen point.</summary>
+        static GameObject Under(Vector3 screen)
+        {
+            Camera cam = Camera.main;
+            if (cam == null) return null;
+            Vector3 p = cam.ScreenToWorldPoint(screen);
+            GameObject best = null;
+            foreach (GameObject go in Engine.Objects())
+            {
+                if (!go.activeInHierarchy) continue;
+                Vector3 c = go.transform.position, s = go.transform.lossyScale;
+                bool hit = false;
+                BoxCollider box = go.GetComponent<BoxCollider>();
+                BoxCollider2D box2 = go.GetComponent<BoxCollider2D>();
+                CircleCollider2D circle = go.GetComponent<CircleCollider2D>();
+                if (box != null && box.enabled)
+                    hit = Mathf.Abs(p.x - c.x - box.center.x * s.x) <= Mathf.Abs(box.size.x * s.x) / 2 && Mathf.Abs(p.y - c.y - box.center.y * s.y) <= Mathf.Abs(box.size.y * s.y) / 2;
+                else if (box2 != null && box2.enabled)
+                    hit = Mathf.Abs(p.x - c.x - box2.offset.x * s.x) <= Mathf.Abs(box2.size.x * s.x) / 2 && Mathf.Abs(p.y - c.y - box2.offset.y * s.y) <= Mathf.Abs(box2.size.y * s.y) / 2;
+                else if (circle != null && circle.enabled)
+                    hit = Vector2.Distance(p, c) <= circle.radius * Mathf.Abs(s.x);
+                if (hit && (best == null || c.z <= best.transform.position.z)) best = go;
+            }
+            return best;
         }
 
         static void Swipe(float dx)
@@ -224,7 +269,8 @@ namespace Host
         {
             GameObject go = Need(path);
             if (go == null) return;
-            output.WriteLine(Path(go) + (go.activeSelf ? "" : " (inactive)") + " tag " + go.tag + " at " + go.transform.position);
+            Transform t = go.transform;
+            output.WriteLine(Path(go) + (go.activeSelf ? "" : " (inactive)") + " tag " + go.tag + " at " + t.position + " turned " + t.eulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + " scale " + t.localScale);
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (c is Transform) continue;

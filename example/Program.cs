@@ -10,12 +10,19 @@ namespace Host
         public static int Main(string[] args)
         {
             string prefs = "playerprefs.txt", script = null;
+            int width = 1080, height = 1920;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
+                else if (args[i] == "--screen" && i + 1 < args.Length)
+                {
+                    string[] size = args[++i].Split('x');
+                    width = int.Parse(size[0]);
+                    height = int.Parse(size[1]);
+                }
                 else script = args[i];
             }
-            Game game = new Game(prefs, Console.Out);
+            Game game = new Game(prefs, Console.Out, width, height);
             TextReader input = script != null ? new StreamReader(script) : Console.In;
             string line;
             while ((line = input.ReadLine()) != null) game.Run(line);

@@ -28,6 +28,7 @@ namespace Host
             setup.usePlayGame = true;
             Resources.Register("SocialSetup", setup);
             Prefabs();
+            LabAssets();
         }
 
         static Camera MainCamera(float size)
@@ -62,6 +63,19 @@ namespace Host
             Add<PersistentFeedback>("Feedback").toolTip = Obj("Feedback/ToolTip", false);
             Add<UILabel>("Feedback/ToolTip").text = "Tell us what you think!";
             Add<AppStoreButton>("StoreButton").store = Add<UILabel>("StoreButton/Label");
+            // The moving scenery.
+            Add<Background>("Clouds").speed = 0.5f;
+            SpriteSlider cars = Add<SpriteSlider>("Road");
+            cars.sprites = Array(3, i => Obj("Road/Car" + i).At(-20 + 10 * i, -12).transform);
+            cars.startPosition = Array(3, i => Obj("Road/Start" + i).At(-20, -12 - i).transform);
+            Add<Sunburst>("Logo/Sunburst");
+            Add<SpriteRenderer>("Logo");
+            Add<Layer>("Logo").layerType = "UI";
+            Add<UI2DSprite>("PlayButton/Highlight");
+            Add<Flash2DSprite>("PlayButton/Highlight");
+            Add<LoaderRotate>("Loader");
+            Add<Camera>("UICamera").orthographicSize = 1;
+            Add<ResolutionCheck>("UICamera");
             Fill();
         }
     }

@@ -12,11 +12,13 @@ public sealed class HostRun
     public readonly string PrefsFile;
 
     /// <summary>A fresh game; the save starts from these lines ("key=i:1", "key=s:text") when given.</summary>
-    public HostRun(params string[] save)
+    public HostRun(params string[] save) : this(1080, 1920, save) { }
+
+    public HostRun(int screenWidth, int screenHeight, params string[] save)
     {
         PrefsFile = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N") + ".txt");
         File.WriteAllLines(PrefsFile, Array.ConvertAll(save, l => l.Replace('=', '\t')));
-        game = new Host.Game(PrefsFile, output);
+        game = new Host.Game(PrefsFile, output, screenWidth, screenHeight);
     }
 
     /// <summary>Runs the commands (one a line) and returns only what they printed.</summary>

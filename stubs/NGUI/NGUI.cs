@@ -94,7 +94,31 @@ public class UICenterOnChild : MonoBehaviour
     public void TeleportCenterOn(Transform target) { CenterOn(target); }
     public void CenterOnPanel(Transform target) { CenterOn(target); }
     public void CenterOnPanel(GameObject target) { CenterOn(target); }
-    public void Recenter() { if (centeredObject != null) CenterOn(centeredObject.transform); }
+
+    /// <summary>Centres on the child nearest the middle, as after a drag.</summary>
+    public void Recenter()
+    {
+        Transform nearest = null;
+        foreach (Transform child in transform)
+            if (child.gameObject.activeSelf && (nearest == null || Mathf.Abs(child.position.x) < Mathf.Abs(nearest.position.x))) nearest = child;
+        CenterOn(nearest);
+    }
+
+    // Centres once every script has started, so that their onCenter handlers hear it.
+    System.Collections.IEnumerator Start()
+    {
+        yield return null;
+        if (centeredObject == null) Recenter();
+    }
+
+    // A finger drags the children sideways; on release the nearest one is centred.
+    void Update()
+    {
+        if (Input.touchCount == 0) return;
+        Touch t = Input.GetTouch(0);
+        if (t.phase == TouchPhase.Moved) transform.localPosition += new Vector3(t.deltaPosition.x, 0, 0);
+        else if (t.phase == TouchPhase.Ended) Recenter();
+    }
 }
 
 public class UITweener : MonoBehaviour

@@ -275,7 +275,7 @@ namespace UnityEngine
             {
                 if (string.Equals(n, name, StringComparison.OrdinalIgnoreCase) || string.Equals(Path.GetFileNameWithoutExtension(n), name, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (type == typeof(Object)) type = n.EndsWith(".wav") || n.EndsWith(".mp3") || n.EndsWith(".ogg") ? typeof(AudioClip) : typeof(Sprite);
+                    if (type == typeof(Object)) type = n.EndsWith(".wav") || n.EndsWith(".mp3") || n.EndsWith(".ogg") ? typeof(AudioClip) : typeof(Texture2D);
                     Object o = Resources.Placeholder(n, type);
                     if (o != null) o.name = Path.GetFileNameWithoutExtension(n);
                     return o;
