@@ -17,7 +17,8 @@ namespace Host
             Add<BundleMaster>("BundleMaster");
 
             PhysicsTest physics = Add<PhysicsTest>("PhysicsTest");
-            Add<BoxCollider>("PhysicsTest").size = new Vector3(40, 40, 1);
+            Add<BoxCollider>("PhysicsTest").size = new Vector3(10, 10, 1);
+            physics.transform.position = new Vector3(-10, -10, 0);
             physics.m_line = Resources.Load<GameObject>("PhysicsLine").transform;
             physics.tutorials_2 = Array(2, i => Obj("PhysicsTest/Tutorial" + i));
             Add<BoxCollider>("DrawCollider").transform.localPosition = new Vector3(0, 0, 5);

@@ -33,7 +33,7 @@ namespace Host
 
         static Camera MainCamera(float size)
         {
-            Camera cam = Add<Camera>("Main Camera");
+            Camera cam = Add<Camera>("Camera");
             cam.tag = "MainCamera";
             cam.orthographicSize = size;
             cam.transform.position = new Vector3(0, 0, -10);

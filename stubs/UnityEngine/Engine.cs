@@ -360,6 +360,7 @@ namespace UnityEngine
             pendingScene = null;
             Time.Reset();
             Input.Reset();
+            Social.Reset();
             SceneManager.ResetActive();
         }
     }

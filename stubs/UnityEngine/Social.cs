@@ -25,7 +25,8 @@ namespace UnityEngine
             }
         }
 
-        static readonly LocalUser user = new LocalUser();
+        static LocalUser user = new LocalUser();
+        internal static void Reset() { user = new LocalUser(); }
         public static ILocalUser localUser { get { return user; } }
 
         public static void ReportScore(long score, string board, Action<bool> callback)
