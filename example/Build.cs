@@ -17,14 +17,18 @@ namespace Host
         /// <summary>The object at that path, made with its parents as needed.</summary>
         public static GameObject Obj(string path, bool active = true)
         {
-            GameObject go = Game.Find(path);
-            if (go == null)
-            {
-                int slash = path.LastIndexOf('/');
-                go = new GameObject(path.Substring(slash + 1));
-                if (slash > 0) go.transform.SetParent(Obj(path.Substring(0, slash)).transform, false);
-            }
+            GameObject go = Make(path);
             go.SetActive(active);
+            return go;
+        }
+
+        static GameObject Make(string path)
+        {
+            GameObject go = Game.Find(path);
+            if (go != null) return go;
+            int slash = path.LastIndexOf('/');
+            go = new GameObject(path.Substring(slash + 1));
+            if (slash > 0) go.transform.SetParent(Make(path.Substring(0, slash)).transform, false);
             return go;
         }
 

@@ -88,16 +88,17 @@ namespace Host
 
         static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        /// <summary>An object by its path in the scene (Root/Child), inactive objects too.</summary>
+        /// <summary>An object by its path in the scene (Root/Child), inactive objects too (active ones first); PATH#N is the Nth such object (the food clones share a name).</summary>
         public static GameObject Find(string path)
         {
+            int n = 1, hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out n)) path = path.Substring(0, hash);
             string[] parts = path.Split(new[] { '/' }, 2);
-            foreach (GameObject go in Engine.Objects())
+            foreach (GameObject go in Engine.Objects().OrderBy(g => !g.activeInHierarchy))
             {
                 if (go.transform.parent != null || go.name != parts[0]) continue;
-                if (parts.Length == 1) return go;
-                Transform t = go.transform.Find(parts[1]);
-                if (t != null) return t.gameObject;
+                Transform t = parts.Length == 1 ? go.transform : go.transform.Find(parts[1]);
+                if (t != null && --n == 0) return t.gameObject;
             }
             return null;
         }
@@ -138,10 +139,22 @@ namespace Host
             return null;
         }
 
+        GameObject hovered;
+
+        // The pointer moving onto another object: OnMouseExit and OnMouseEnter.
+        void Hover(GameObject go)
+        {
+            if (go == hovered) return;
+            Engine.Send(hovered, "OnMouseExit");
+            hovered = go;
+            Engine.Send(go, "OnMouseEnter");
+        }
+
         void Click(string path)
         {
             GameObject go = Need(path);
             if (go == null) return;
+            Hover(go);
             Engine.Send(go, "OnMouseDown");
             Engine.Send(go, "OnPress", true);
             Engine.Step();
@@ -161,6 +174,7 @@ namespace Host
             {
                 Input.SetMouseButton(0, true, p);
                 pressed = Under(p);
+                Hover(pressed);
                 Engine.Send(pressed, "OnMouseDown");
             }
             else if (what == "up")
@@ -225,15 +239,17 @@ namespace Host
                 return;
             }
             string suffix = phase == "stay" ? "Stay2D" : phase == "exit" ? "Exit2D" : "Enter2D";
-            if (ca.isTrigger || cb.isTrigger)
+            // An object can carry a trigger and a solid collider (the food does): each kind of contact that applies is sent.
+            Collider2D sa = a.GetComponents<Collider2D>().FirstOrDefault(c => !c.isTrigger), sb = b.GetComponents<Collider2D>().FirstOrDefault(c => !c.isTrigger);
+            if (a.GetComponents<Collider2D>().Concat(b.GetComponents<Collider2D>()).Any(c => c.isTrigger))
             {
                 Engine.Send(a, "OnTrigger" + suffix, cb);
                 Engine.Send(b, "OnTrigger" + suffix, ca);
             }
-            else
+            if (sa != null && sb != null)
             {
-                Engine.Send(a, "OnCollision" + suffix, new Collision2D { collider = cb, otherCollider = ca });
-                Engine.Send(b, "OnCollision" + suffix, new Collision2D { collider = ca, otherCollider = cb });
+                Engine.Send(a, "OnCollision" + suffix, new Collision2D { collider = sb, otherCollider = sa });
+                Engine.Send(b, "OnCollision" + suffix, new Collision2D { collider = sa, otherCollider = sb });
             }
             Engine.Step();
         }

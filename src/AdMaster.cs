@@ -926,6 +926,7 @@ public class AdMaster : MonoBehaviour {
 		if(!petAdReady)
 		{
 			petAdToken++;
+			SavePetAdPrefs();
 			InitPetAdTimer();
 			
 			petRecoveryStartTime = DateTime.Now;

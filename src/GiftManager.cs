@@ -986,8 +986,8 @@ pitch += pitchRise;
     }
 }
 
-// The capital is added to Cash here, and PhoenixCapital adds the same capitalRaised again when the
-// panel is closed.
+// The capital is added to Cash here; PhoenixCapital counts the label up to it when the panel is
+// closed.
 PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + capitalRaised);
 
 
@@ -1077,7 +1077,6 @@ PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + capitalRaised);
 
         int bonusGold = capitalRaised;
         PlayerPrefs.SetInt("cashEarntLast", bonusGold);
-        PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + bonusGold);
 
         ShopManager.phoenixOrigin = giftBoxPopup.transform.position;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Handles the hover and press feedback, then leaves for the "main" scene once the exit animation
+/// Handles the hover and press feedback, then leaves for the main menu scene once the exit animation
 /// has played.
 /// </summary>
 public class MainMenuBUtton : MonoBehaviour
@@ -53,6 +53,6 @@ public class MainMenuBUtton : MonoBehaviour
         // The SoundMaster object is destroyed before loading so the next scene does not keep this
         // one.
         Destroy(GameObject.FindGameObjectWithTag("SoundMaster"));
-        Application.LoadLevel("main");
+        Application.LoadLevel("_MainMenu");
     }
 }

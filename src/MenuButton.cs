@@ -80,6 +80,6 @@ public class MenuButton : MonoBehaviour
 
     void LoadMenu()
     {
-        Application.LoadLevel("menu_2");
+        Application.LoadLevel("_LevelSelect");
     }
 }

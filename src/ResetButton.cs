@@ -22,6 +22,6 @@ public class ResetButton : MonoBehaviour {
 
     void LoadMenu()
     {
-        Application.LoadLevel("menu_2");
+        Application.LoadLevel("_LevelSelect");
     }
 }

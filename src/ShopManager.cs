@@ -806,7 +806,7 @@ public class ShopManager : MonoBehaviour
 				madeChanges = true;
 				catsOwned++;
 				
-				if(birdsOwned == 2)
+				if(catsOwned == 2)
 				{
 					watchedAds = false;
 				}
@@ -1908,9 +1908,9 @@ public class ShopManager : MonoBehaviour
 	
 	public void UpgradeShop ()
 	{
-		// This is the price of the next level. shopData must have an entry at shopLevel+1, so for
-		// levels 0 to 11 it needs at least 13 entries.
-		int cost = shopData[shopLevel+1].cost;
+		// This is the price of the next level, so shopData needs 13 entries for levels 0 to 12. At
+		// the cap, level 12, its own entry is read and the check below refuses the upgrade.
+		int cost = shopData[shopLevel < 12 ? shopLevel+1 : 12].cost;
 		
 		if(freeUpgrade){cost = 0;} // testMode
 		

@@ -126,10 +126,10 @@ public class SugarMaker : MonoBehaviour
    
 
     /// <summary>
-    /// Each pass spends one unit from the current tank. A tank of 3 spawns two items (counts 2 and
-    /// 1), and the step that reaches 0 closes the dispenser without spawning. The next opening
-    /// drives the count to -1, which is clamped to 0, blinks, shakes and moves to the next tank
-    /// without spawning.
+    /// Each pass spends one unit from the current tank. A tank of 3 spawns three items (counts 2,
+    /// 1 and 0), and the spawn that reaches 0 closes the dispenser. The next opening drives the
+    /// count to -1, which is clamped to 0, blinks, shakes and moves to the next tank without
+    /// spawning.
     /// </summary>
     IEnumerator make()
     {
@@ -138,14 +138,7 @@ public class SugarMaker : MonoBehaviour
             if (!dc.blocked)
             {
                 bloodBarAmount[currentTank]--;
-                if (bloodBarAmount[currentTank] == 0 && dispense)
-                {
-                    // Only the first tank to empty (index 2) schedules the retap hint, 2 seconds
-                    // later.
-                    if (currentTank==2) Invoke("HintRetap", 2f);
-                    ForceClose();
-                }
-                else if (bloodBarAmount[currentTank] < 0)
+                if (bloodBarAmount[currentTank] < 0)
                 {
                     bloodBarAmount[currentTank] = 0;
                     StartCoroutine(BlinkLight(currentTank));
@@ -163,6 +156,13 @@ public class SugarMaker : MonoBehaviour
                     sugar.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, -0.1f));
                     StartCoroutine("LerpTheJuice");
                     
+                    if (bloodBarAmount[currentTank] == 0 && dispense)
+                    {
+                        // Only the first tank to empty (index 2) schedules the retap hint, 2 seconds
+                        // later.
+                        if (currentTank==2) Invoke("HintRetap", 2f);
+                        ForceClose();
+                    }
                 }
 
                 m_text.text = bloodBarAmount[currentTank].ToString();
@@ -383,7 +383,7 @@ public class SugarMaker : MonoBehaviour
 
     public void StopDispense()
     {
-        dispense = !dispense;
+        dispense = false;
         anim.SetBool("DispenserActive", false);
         // The level 1 tutorial step 3 completes on the first stop only.
         StopCoroutine("make");

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Step 2 (drag) runs first. Completing it starts step 1 (tap the dispenser), and SugarMaker
-/// reports step 3.
+/// Step 2 (drag) runs first. Completing it starts step 1 (tap the dispenser), completing that
+/// starts step 3, and SugarMaker reports step 3.
 /// </summary>
 public class Tutorials : MonoBehaviour
 {
@@ -64,6 +64,7 @@ public class Tutorials : MonoBehaviour
     {
         StartCoroutine("FadeOff", tutorialItems[0]);
         tick[0].SetActive(true);
+        Step3Start();
     }
 
     ///PART 2///
