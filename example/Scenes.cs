@@ -61,6 +61,7 @@ namespace Host
             Add<BoxCollider>("PlayButton");
             Add<PlayButton>("PlayButton").wave = Add<Animator>("Wave");
             Add<PersistentFeedback>("Feedback").toolTip = Obj("Feedback/ToolTip", false);
+            Obj("Feedback").tag = "Stomt";
             Add<UILabel>("Feedback/ToolTip").text = "Tell us what you think!";
             Add<AppStoreButton>("StoreButton").store = Add<UILabel>("StoreButton/Label");
             // The moving scenery.

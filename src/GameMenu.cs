@@ -248,9 +248,9 @@ public class GameMenu : MonoBehaviour
         // Turbo cannot change after game over.
         if (!WinPanel.instance.gameOver)
         {
-			// The first turbo press during the tutorial (once the arrow is shown) hides the arrow
-			// and shows the tick, only once.
-			if (turboTutorial && canva != null) {
+			// The first turbo press during the tutorial hides the arrow and shows the tick, only
+			// once.
+			if (turboTutorial) {
 				StartCoroutine ("HideTutorialArrow");
 				specialsPanel.transform.Find ("Tick").gameObject.SetActive (true);
 				turboTutorial = false;
