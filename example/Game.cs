@@ -232,20 +232,20 @@ namespace Host
         {
             GameObject a = Need(pathA), b = Need(pathB);
             if (a == null || b == null) return;
-            Collider2D ca = a.GetComponent<Collider2D>(), cb = b.GetComponent<Collider2D>();
-            if (ca == null || cb == null)
+            // Only enabled colliders touch; an object can carry a trigger and a solid one (the food does).
+            Collider2D[] ca = a.GetComponents<Collider2D>().Where(c => c.enabled).ToArray(), cb = b.GetComponents<Collider2D>().Where(c => c.enabled).ToArray();
+            if (ca.Length == 0 || cb.Length == 0)
             {
-                output.WriteLine("no 2D collider on " + (ca == null ? pathA : pathB));
+                output.WriteLine("no enabled 2D collider on " + (ca.Length == 0 ? pathA : pathB));
                 return;
             }
             string suffix = phase == "stay" ? "Stay2D" : phase == "exit" ? "Exit2D" : "Enter2D";
-            // An object can carry a trigger and a solid collider (the food does): each kind of contact that applies is sent.
-            Collider2D sa = a.GetComponents<Collider2D>().FirstOrDefault(c => !c.isTrigger), sb = b.GetComponents<Collider2D>().FirstOrDefault(c => !c.isTrigger);
-            if (a.GetComponents<Collider2D>().Concat(b.GetComponents<Collider2D>()).Any(c => c.isTrigger))
+            if (ca.Concat(cb).Any(c => c.isTrigger))
             {
-                Engine.Send(a, "OnTrigger" + suffix, cb);
-                Engine.Send(b, "OnTrigger" + suffix, ca);
+                Engine.Send(a, "OnTrigger" + suffix, cb[0]);
+                Engine.Send(b, "OnTrigger" + suffix, ca[0]);
             }
+            Collider2D sa = ca.FirstOrDefault(c => !c.isTrigger), sb = cb.FirstOrDefault(c => !c.isTrigger);
             if (sa != null && sb != null)
             {
                 Engine.Send(a, "OnCollision" + suffix, new Collision2D { collider = sb, otherCollider = sa });
