@@ -12,18 +12,14 @@ namespace Host
     public static partial class Scenes
     {
         static GameObject food;
-        static readonly List<string> hidden = new List<string>();
-
-        /// <summary>An object that starts inactive: it is switched off once the scene's children are all made.</summary>
+        /// <summary>An object that starts inactive.</summary>
         static GameObject Off(string path)
         {
-            hidden.Add(path);
-            return Obj(path);
+            return Obj(path, false);
         }
 
         static void Level(int level)
         {
-            hidden.Clear();
             MainCamera(20.5f);
 
             // The dispenser: a tap opens it (collider), food drops from its spawn point, its mouth checks for clogs.
@@ -97,7 +93,6 @@ namespace Host
             Add<MainMenuBUtton>("OldMenu/MainMenu");
             Add<BoxCollider>("OldMenu/Reset");
             Add<ResetButton>("OldMenu/Reset");
-            foreach (string p in hidden) Obj(p, false);
             Fill();
         }
 
