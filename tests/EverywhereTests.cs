@@ -117,3 +117,31 @@ public class EverywhereTests
         Assert.Equal("http://a/1.png", player.AvatarURL);
     }
 }
+
+public class EverywhereMapPiecesTests
+{
+    [Fact]
+    public void BuyButtonShowsItsErrorForASecondAndCloudsDrift()
+    {
+        HostRun host = new HostRun("NewPlayer=i:1", "levelsUnlocked=i:5", "dog_00=i:1", "dogFood_00=i:1");
+        host.Run("wait 1\nload _LevelSelect\nwait 1");
+        Assert.Equal(Game.Find("Managers/Vehicles").GetComponent<VehicleManager>(), VehicleManager.instance);
+        Transform cloud = Game.Find("UI/Grid/world0/City/Cloud0").transform;
+        float x = cloud.localPosition.x;
+        host.Run("wait 1");
+        Assert.NotEqual(x, cloud.localPosition.x);
+
+        host.Run("send Managers/Ads OpenShopPanel\nwait 1");
+        const string confirm = "UI/ShopPanel/Pets/0Dog/Confirm";
+        // The toggle turned on shows its buy button (the toggled object).
+        Game.Find(confirm).GetComponent<UIToggle>().value = true;
+        Game.Find(confirm + "/Button").SetActive(true);
+        host.Run("send " + confirm + "/Button ShowError\nwait 0.5");
+        Assert.True(Game.Find(confirm + "/Error").activeSelf);
+        Assert.Equal(1000f, Game.Find(confirm + "/Button").transform.localPosition.y);
+        host.Run("wait 0.6");
+        Assert.False(Game.Find(confirm + "/Error").activeSelf);
+        Assert.False(Game.Find(confirm + "/Button").activeSelf);
+        Assert.False(Game.Find(confirm).GetComponent<UIToggle>().value);
+    }
+}
