@@ -35,7 +35,7 @@ namespace Host
         /// <summary>The component on the object at that path, added if it is not there.</summary>
         public static T Add<T>(string path) where T : Component
         {
-            GameObject go = Obj(path, Game.Find(path) == null || Game.Find(path).activeSelf);
+            GameObject go = Make(path);
             T c = go.GetComponent<T>();
             return c != null ? c : go.AddComponent<T>();
         }

@@ -22,7 +22,7 @@ static class Lv
         return host.Run("wait 1\nload _LevelSelect\nwait 1\nload Lv" + level + "\nwait 2\n" + script);
     }
 
-    public const string OpenDispenser = "click Dispenser\nsend Dispenser OnMouseExit\n";
+    public const string OpenDispenser = "click Dispenser\n";
 
     /// <summary>The last value printed for a saved key (prefs) or a shown field (show).</summary>
     public static string Value(string output, string key)
