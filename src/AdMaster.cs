@@ -422,7 +422,7 @@ public class AdMaster : MonoBehaviour {
 			p++;
 			
 			minutesPassed -= MinutesToRecover;
-			recoveryStartTime = DateTime.Now;
+			recoveryStartTime = recoveryStartTime.AddMinutes(MinutesToRecover);
 		}
 		
 		petrolUI.text = p+"/"+maxP;

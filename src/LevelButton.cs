@@ -125,7 +125,7 @@ public class LevelButton : MonoBehaviour {
 
 	/// <summary>
 	/// Each world's scene plays once, keyed in PlayerPrefs; worlds after the first also need
-	/// levelsUnlocked at 13, 25, 37, 49 or 59. Other world numbers never play a scene.
+	/// levelsUnlocked at 13, 25, 37, 49 or 61. Other world numbers never play a scene.
 	/// </summary>
 	bool CinematicCheck () {
 		switch(LevelManager.instance.world) {
@@ -167,7 +167,7 @@ public class LevelButton : MonoBehaviour {
 				}
 				break;
 			case 6:
-				if(PlayerPrefs.HasKey("dream1") == false && PlayerPrefs.GetInt("levelsUnlocked") >= 59) {
+				if(PlayerPrefs.HasKey("dream1") == false && PlayerPrefs.GetInt("levelsUnlocked") >= 61) {
 					StoryManager.instance.StartStory("dream1");
 					PlayerPrefs.SetInt("dream1", 1);
 					return true;

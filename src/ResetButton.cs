@@ -22,6 +22,6 @@ public class ResetButton : MonoBehaviour {
 
     void LoadMenu()
     {
-        Application.LoadLevel("_LevelSelect");
+        Application.LoadLevel("_MainMenu");
     }
 }

@@ -1932,6 +1932,7 @@ public class ShopManager : MonoBehaviour
 				
 				RefreshShop();
 				RefreshCivilians();
+				GiftManager.instance.revenue.label.text = GiftManager.instance.revenue.RemainingTimeString; // the new income
 				
 				Analytix.CompanyUpgrade(shopLevel);
 				GS_Social.GS_SocialManager.Instance.UnlockAchievement("Shop" + shopLevel.ToString("00"), 100.0);
@@ -1944,6 +1945,7 @@ public class ShopManager : MonoBehaviour
 					landForLease.SetActive(false);
 					upgradeButton.transform.Find("Upgrade").GetComponent<UILabel>().text = "Upgrade";
 					PlayerPrefs.SetInt("ShopTutorialComplete", 1);
+					tutorialRunning = false;
 					
 					Invoke("ShopBuyCinematic", 2.5f);
 				}

@@ -439,8 +439,8 @@ public class StoryManager : MonoBehaviour
             if (!PlayerPrefs.HasKey("suburb2"))
             {
                 PlayerPrefs.SetInt("suburb2", 1);
-                // StartStory does not set replay, so an auto-started chapter keeps the first-time
-                // follow-ups in HideStoryPanel.
+                // StartStory does not set replay and a replay clears it when it ends, so an
+                // auto-started chapter keeps the first-time follow-ups in HideStoryPanel.
                 StartStory("suburb2");
             }
             else if (levelsUnlocked >= 19)
@@ -1073,8 +1073,9 @@ public class StoryManager : MonoBehaviour
         }
 
         // Unload(true) also frees the loaded clips and sprites, so nothing may still point to vo
-        // or tex after this. replay is not cleared here; only Start resets it.
+        // or tex after this. replay ends with its chapter.
         asset.Unload(true);
+        replay = false;
 
         print("ASSET HAS BEEN UNLOADED");
 	}

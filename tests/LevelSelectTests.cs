@@ -177,6 +177,7 @@ public class LevelSelectPetrolTests
         Assert.Equal(count, LS.Text("UI/HUD/Petrol/Count"));
         Assert.StartsWith(timer, LS.Text("UI/HUD/Petrol/Timer"));
         Assert.Equal(int.Parse(count.Split('/')[0]), LS.Pref("Petrol"));
+        if (count != "8/8") Assert.InRange((DateTime.Now - new DateTime(long.Parse(PlayerPrefs.GetString("PetrolRecoveryStartTime")))).TotalMinutes, minutesAway % 30, minutesAway % 30 + 0.5);
     }
 
     [Fact]
@@ -330,15 +331,15 @@ public class LevelSelectShopTests
     [Fact]
     public void TheFirstUpgradeRunsTheShopTutorialItsStoryAndTheGiftFinger()
     {
-        HostRun host = new HostRun("NewPlayer=i:1", "Cash=i:150", "MaxPetrol=i:8", "Petrol=i:8", "levelsUnlocked=i:9", "dog_00=i:1", "dogFood_00=i:1", "suburb1=i:1",
-            "suburb2=i:1", "FreeDog=i:2", "GiftFoodCount=i:1");
+        HostRun host = new HostRun("NewPlayer=i:1", "Cash=i:450", "MaxPetrol=i:8", "Petrol=i:8", "levelsUnlocked=i:9", "dog_00=i:1", "dogFood_00=i:1", "suburb1=i:1",
+            "suburb2=i:1", "FreeDog=i:2", "GiftFoodCount=i:1", "GiftCoinCount=i:1");
         host.Run(LS.Open + "wait 1");
         Assert.Equal(0, LevelManager.instance.world);
         Assert.True(LS.On("UI/Grid/world0/Finger"));
         Assert.Equal("Build", LS.Text("UI/Grid/world0/Upgrade/Upgrade"));
         host.Run("send Managers/Shop UpgradeShop\nwait 2.5");
         Assert.Equal(1, LS.Pref("shopLevel"));
-        Assert.Equal(50, LS.Pref("Cash"));
+        Assert.Equal(350, LS.Pref("Cash"));
         Assert.Equal(1, LS.Pref("ShopTutorialComplete"));
         Assert.True(LS.On("UI/Story/Panel"));
         host.Run(LS.Reveal);
@@ -347,6 +348,12 @@ public class LevelSelectShopTests
         Assert.Equal(-150, Game.Find("UI/Grid/world0/Finger").transform.localPosition.x, 1);
         Assert.True(LS.On("UI/Grid/world0/Gifts/Food"));
         Assert.Equal("COLLECT!", LS.Text("UI/Grid/world0/Gifts/Food/Label"));
+
+        host.Run("send Managers/Shop UpgradeShop\nwait 4");
+        Assert.Equal(2, LS.Pref("shopLevel"));
+        Assert.False(LS.On("UI/Story/Panel"));
+        Assert.True(LS.On("UI/Grid/world0/Window"));
+        Assert.Equal("COLLECT: $40", LS.Text("UI/Grid/world0/Gifts/Revenue/Label"));
     }
 
     [Theory]
@@ -532,6 +539,29 @@ public class LevelSelectStoryTests
         Assert.Equal(last, LS.Text("UI/Story/Panel/TextArea/Text"));
         Assert.False(LS.On("UI/Grid/world1/Window"));
         Assert.False(LevelManager.instance.flashingExit);
+    }
+
+    [Fact]
+    public void AFinishedReplayLeavesTheNextFirstVisitItsFollowUp()
+    {
+        HostRun host = new HostRun(LS.Drop(LS.At30(), "tropica1"));
+        host.Run(LS.Open + "send UI/Story s1\n" + LS.Reveal);
+        LS.TapToEnd(host);
+        host.Run("wait 3\nsend Managers/World WorldRight\nwait 1\nclick UI/Grid/world2/Island\n" + LS.Reveal);
+        LS.TapToEnd(host);
+        Assert.Equal(1, LS.Pref("tropica1"));
+        Assert.True(LS.On("UI/Grid/world2/Window"));
+    }
+
+    [Theory]
+    [InlineData(59, false)]
+    [InlineData(61, true)]
+    public void WorldSixsOpeningChapterWaitsForItsFirstLevel(int levels, bool plays)
+    {
+        HostRun host = new HostRun(LS.At30("levelsUnlocked=i:" + levels, "bigcity2=i:1", "skyrose2=i:1", "winter2=i:1"));
+        host.Run(LS.Open + string.Concat(Enumerable.Repeat("send Managers/World WorldRight\n", 5)) + "wait 1\nclick UI/Grid/world6/Island\nwait 1");
+        Assert.Equal(plays, PlayerPrefs.HasKey("dream1"));
+        Assert.Equal(plays, LS.On("UI/Story/Panel"));
     }
 
     [Theory]
