@@ -333,6 +333,7 @@ public class WinPanel : MonoBehaviour
 				totalCash.color = Color.green;
 				int oldCash = finalCash;
 				finalCash = finalCash * 2;
+				CalculateBonus();
 
 				while (t < 1)
 				{
@@ -569,8 +570,8 @@ public class WinPanel : MonoBehaviour
 			blocker.SetActive(true);
 		}
 
-		// CalculateBonus must run after finalCash is settled above, because the offer labels are
-		// built from it.
+		// The offer labels are built from finalCash here and again wherever it changes later (the
+		// 2x boost and the tips).
 		CalculateBonus();
 		// Dynamic badge stuff...
 		DynamicEnding();
@@ -696,16 +697,10 @@ public class WinPanel : MonoBehaviour
 						which = 2;
 					}
 						
-					// AdMaster is told which pet to open, even when the player cannot afford it
-					// and no badge is shown.
-					if (which == 1)
-					{
-						AdMaster.goToBird = true;
-					}
-					else if (which == 2)
-					{
-						AdMaster.goToCat = true;
-					}
+					// AdMaster is told which pet to open from this pick alone, even when the player
+					// cannot afford it and no badge is shown.
+					AdMaster.goToBird = which == 1;
+					AdMaster.goToCat = which == 2;
 
 					print("THE CHEAPEST PET IS PET TYPE : " + which + " (0 is dog // 1 is bird // 2 is cat)");
 
@@ -760,6 +755,7 @@ public class WinPanel : MonoBehaviour
 		// If a branch cannot produce a tip, i moves on to the next branch, so the last branch
 		// always gives some text.
 		int i = Random.Range(0, 3);
+		if (i == 0 && ShopManager.instance.shopLevel >= 12) i++; // no upgrade past the top level
 
 		if (i == 0) // Check shopUpgrades...
 		{
@@ -1122,7 +1118,7 @@ public class WinPanel : MonoBehaviour
 
 	IEnumerator _TipsEffect()
 	{
-		// The upper bound is exclusive. When payRate is 10 or less, Range returns 10.
+		// The second bound is exclusive. When payRate is below 10, the tip is above payRate, up to 10.
 		int tips = UnityEngine.Random.Range(10, payRate);
 
 		bonusGoldUI.text = "+$" + tips.ToString();
@@ -1172,6 +1168,7 @@ public class WinPanel : MonoBehaviour
 	{
 		int tempCash = finalCash;
 		finalCash += extraAmount;
+		CalculateBonus();
 
 		float t = 0;
 		totalCash.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);

@@ -256,6 +256,36 @@ public class LevelCompleteTests
     }
 
     [Fact]
+    public void ThePetsBadgeOpensTheShopOnItsOwnPick()
+    {
+        // A free bird is spent on the first map: a bird at $20 is picked on level 19 but not affordable; then birds cost 500 and the dog at 250 gets the badge.
+        HostRun host = new HostRun("NewPlayer=i:1", "Petrol=i:8", "MaxPetrol=i:8", "levelsUnlocked=i:20", "Cash=i:0", "Admin=i:1", "level19=i:3", "FreeDog=i:2", "FreeBird=i:1",
+            "dog_00=i:1", "dog_01=i:1", "dog_02=i:1", "bird_00=i:1", "bird_01=i:1", "bird_02=i:1", "dogFood_00=i:1", "birdFood_00=i:1", "badge_Triple=i:3", "badge_upgrade=i:9");
+        string first = host.Play(19, "send WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 2\nshow WinPanel/Level_Clear/Badges/Pets");
+        Assert.False(Lv.Active(first, "WinPanel/Level_Clear/Badges/Pets"));
+        string second = host.Run("load _LevelSelect\nwait 1\nsend Managers/Level HAX_Money\nload Lv20\nwait 2\nsend WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 2\nshow WinPanel/Level_Clear/Badges/Pets");
+        Assert.True(Lv.Active(second, "WinPanel/Level_Clear/Badges/Pets"));
+        host.Run("send WinPanel QueShop\nwait 2");
+        Assert.True(Host.Game.Find("UI/ShopPanel").activeSelf);
+        Assert.Equal(0, Host.Game.Find("UI/ShopPanel/Pets").transform.localPosition.x, 1);
+    }
+
+    [Fact]
+    public void TheTooltipsBadgeGivesATipAtTheTopCompanyLevel()
+    {
+        // Each screen draws the tip's branch at random; twelve screens reach the upgrade branch.
+        HostRun host = Lv.Host("shopLevel=i:12");
+        for (int i = 0; i < 12; i++)
+        {
+            foreach (string key in new[] { "Triple", "food", "revenue", "capital", "twoX", "pets", "advice", "bonus", "review" }) UnityEngine.PlayerPrefs.SetInt("badge_" + key, 3);
+            UnityEngine.PlayerPrefs.SetInt("badge_toolTip", 0);
+            string output = i == 0 ? host.Play(31, "send WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 3\nscreen") : host.Run("send WinPanel Replay\nwait 2\nsend WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 3\nscreen");
+            Assert.Contains("Badges/Tooltips/Text: ", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+    }
+
+    [Fact]
     public void BackToTheMapOnceFourLevelsAreOpen()
     {
         HostRun host = Lv.Host("levelsUnlocked=i:9");
@@ -281,6 +311,27 @@ public class LevelBonusTests
         string tips = host.Run("send WinPanel TipsEffect\nwait 2\nprefs");
         int tip = Lv.Int(tips, "Cash") - (cash + final / 2);
         Assert.InRange(tip, 10, 14);
+    }
+
+    [Fact]
+    public void TheOfferLabelsFollowTheTotalThroughThe2xBoostAndTheTipsOnALowPay()
+    {
+        HostRun host = new HostRun("NewPlayer=i:1", "Petrol=i:8", "MaxPetrol=i:8", "levelsUnlocked=i:10", "Cash=i:0", "dog_00=i:1", "dogFood_00=i:1", "FreeDog=i:2",
+            "TwoXActive=i:1", "TwoXStamp=s:" + System.DateTime.Now.AddMinutes(-10).ToBinary());
+        string won = host.Play(10, "send WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 3\nscreen");
+        Assert.Contains("TotalCash: $30", won);
+        Assert.Contains("Bonus50/AllText/Amount: +$15", won);
+        int cash = 30, total = 0;
+        for (int i = 0; i < 3; i++)
+        {
+            string tipped = host.Run((i == 0 ? "" : "send WinPanel Replay\nwait 2\nsend WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 3\n") + "send WinPanel TipsEffect\nwait 2\nscreen\nprefs");
+            int tip = Lv.Int(tipped, "Cash") - cash;
+            Assert.InRange(tip, 6, 10);
+            if (i == 0) Assert.Contains("Bonus50/AllText/Amount: +$" + (30 + tip) / 2, tipped);
+            cash += tip;
+            total += tip;
+        }
+        Assert.True(total < 30);
     }
 
     [Theory]
@@ -340,6 +391,10 @@ public class LevelPauseMenuTests
         Assert.Contains("no object Dispenser", old);
         string main = host.Run("load Lv5\nwait 2\nclick OldMenu/MainMenu\nwait 1\nshow PlayButton");
         Assert.True(Lv.Active(main, "PlayButton"));
+        string reset = host.Run("load Lv5\nwait 2\nclick OldMenu/Reset\nwait 2\nprefs\nshow PlayButton");
+        Assert.True(Lv.Active(reset, "PlayButton"));
+        Assert.Equal("1", Lv.Value(reset, "levelsUnlocked"));
+        Assert.DoesNotContain("Exception", reset);
         Assert.DoesNotContain("couldn't be loaded", host.Log);
     }
 }

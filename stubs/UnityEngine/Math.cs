@@ -196,8 +196,8 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         /// <summary>Float range: both ends included.</summary>
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        /// <summary>Int range: max excluded (min when the range is empty).</summary>
-        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+        /// <summary>Int range: min included, max excluded, also when min is above max; min when they are equal.</summary>
+        public static int Range(int min, int max) { return max < min ? min - rng.Next(min - max) : rng.Next(min, max); }
         public static float value { get { return (float)rng.NextDouble(); } }
     }
 }
