@@ -321,14 +321,13 @@ public class LevelBonusTests
         string won = host.Play(10, "send WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 3\nscreen");
         Assert.Contains("TotalCash: $30", won);
         Assert.Contains("Bonus50/AllText/Amount: +$15", won);
-        int cash = 30, total = 0;
+        int total = 0;
         for (int i = 0; i < 3; i++)
         {
             string tipped = host.Run((i == 0 ? "" : "send WinPanel Replay\nwait 2\nsend WinPanel Cheat_3Star\nsend WinPanel RunRate\nwait 3\n") + "send WinPanel TipsEffect\nwait 2\nscreen\nprefs");
-            int tip = Lv.Int(tipped, "Cash") - cash;
+            int tip = Lv.Int(tipped, "Cash") - 30 - total;
             Assert.InRange(tip, 6, 10);
             if (i == 0) Assert.Contains("Bonus50/AllText/Amount: +$" + (30 + tip) / 2, tipped);
-            cash += tip;
             total += tip;
         }
         Assert.True(total < 30);
