@@ -145,6 +145,11 @@ public class Ads_Tracker : MonoBehaviour
         {
             WinPanel.instance.TripleCash();
         }
+        else
+        {
+            // A failed or skipped video uncovers the panel again.
+            WinPanel.instance.blocker.SetActive(false);
+        }
     }
 
 }

@@ -50,7 +50,7 @@ public class Analytix : MonoBehaviour
 
     public static void LevelReached(int level, int money, int dogs, int birds, int cats, int petrol)
     {
-        Analytics.CustomEvent("Level Started", new Dictionary<string, object>
+        Analytics.CustomEvent("Level Reached", new Dictionary<string, object>
         {
             { "Level", level },
             { "Money", money },

@@ -50,7 +50,7 @@ public class BundleMaster : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.A))
+        if (Input.GetKeyDown(KeyCode.A) && !asset)
         {
             StartCoroutine("LoadIt");
         }
@@ -76,7 +76,9 @@ public class BundleMaster : MonoBehaviour
 
     void Unload()
     {
-        // Passing true also unloads the objects already loaded from the bundle.
-        asset.Unload(true);
+        // Passing true also unloads the objects already loaded from the bundle. An unloaded bundle
+        // compares equal to null.
+        if (asset)
+            asset.Unload(true);
     }
 }

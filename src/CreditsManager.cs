@@ -34,7 +34,7 @@ public class CreditsManager : MonoBehaviour {
 		
 		// Rounded to two places, only an aspect near 0.75 gets cell43; every other screen gets
 		// cell1610.
-		switch (cam.aspect.ToString ("0.00")) {
+		switch (cam.aspect.ToString ("0.00", System.Globalization.CultureInfo.InvariantCulture)) {
 		case "0.75":
 			cell43.SetActive (true);
 			break;

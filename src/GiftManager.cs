@@ -218,7 +218,7 @@ if (SoundMaster.me)
     }
 
     else
-        StopCoroutine("DetermineGift_Food");
+        yield break;
 
     string daName = theItem[giftNum].alias;
     waiting = true;
@@ -364,8 +364,8 @@ if (!giftReady)
         {
             // A saved count above zero means a gift was earned and not yet used, so the timer is
             // skipped and updating stays false. Otherwise the countdown is rebuilt from the saved
-            // tick timestamp. With no timestamp saved yet, the countdown starts from now, so the
-            // first gift needs a full cooldown.
+            // tick timestamp. With no timestamp saved yet, the countdown starts from now and that
+            // start is saved, so the first gift needs one full cooldown across launches.
             if (PlayerPrefs.GetInt(this.giftCount_key) > 0)
             {
                 giftCount = PlayerPrefs.GetInt(giftCount_key);
@@ -389,6 +389,7 @@ if (!giftReady)
                 else
                 {
                     lastTimeReceived = DateTime.Now;
+                    SavePrefs();
                 }
                 secondsToNextGift = CalculateTime(true).TotalSeconds;
                 updating = true;

@@ -21,7 +21,7 @@ public class MainMenuManager : MonoBehaviour
         Camera cam = Camera.main;
         // Matching on the aspect rounded to two decimals lets nearby screen ratios share a case;
         // any ratio not listed keeps the camera as set in the scene.
-        string str = cam.aspect.ToString("0.00");
+        string str = cam.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
         print("ASPECT IS : " + str);
         switch (str)
         {

@@ -207,8 +207,8 @@ public class MenuSound : MonoBehaviour
 
     public float PlayPetSound(string pet, int index)
     {
-        // Closes the previously pressed pet only when a pet with a different index is pressed.
-        if (ps != null && ps.index != index && ps.playing)
+        // Closes the previously pressed pet only when another pet (type or index) is pressed.
+        if (ps != null && (ps.index != index || ps.type.ToString() != pet) && ps.playing)
         {
             ps.CloseUp();
         }

@@ -13,8 +13,8 @@ public class PlayButton : MonoBehaviour
 
     void OnMouseEnter()
     {
-        // Unlike the second sound call below, this one is not null-checked.
-        SoundMaster.me.PlaySound(1);
+        if (SoundMaster.me)
+            SoundMaster.me.PlaySound(1);
         transform.localScale = new Vector3(3.2f, 3.2f, 3.2f);
     }
 
@@ -33,7 +33,8 @@ public class PlayButton : MonoBehaviour
         transform.localScale = new Vector3(2.8f, 2.8f, 2.8f);
         if (!pressed)
         {
-            SoundMaster.me.PlaySound(0);
+            if (SoundMaster.me)
+                SoundMaster.me.PlaySound(0);
             wave.SetTrigger("waveOut");
             if (SoundMaster.me)
             {

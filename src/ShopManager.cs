@@ -681,12 +681,11 @@ public class ShopManager : MonoBehaviour
 		
 		int _cash = PlayerPrefs.GetInt("Cash");
 		
-		// Watching an ad zeroes the cost for this one purchase. The flag is cleared here so the
-		// next purchase is charged normally.
+		// Watching an ad zeroes the cost for this one purchase. FinaliseBuyPet reports the flag and
+		// clears it, so the next purchase is charged normally.
 		if(watchedAds)
 		{
 			productCost = 0;
-			watchedAds = false;
 		}
 		
 		// A zero cost always passes, including the first dog, whose price is 0, and ad-funded

@@ -502,6 +502,7 @@ public class StoryManager : MonoBehaviour
         yield return www;
 
         asset = www.assetBundle;
+        www.Dispose();
 
         yield return null;
 
@@ -531,6 +532,8 @@ public class StoryManager : MonoBehaviour
         // and "0000" in NextPic.
         tex = (Sprite)asset.LoadAsset("00", typeof(Sprite));
 
+        // The first picture swipes in once the chapter is loaded, however long that took.
+        Invoke ("SwipePic", 0.4f);
 
         yield return null;
     }
@@ -542,8 +545,8 @@ public class StoryManager : MonoBehaviour
 		storyPanel.gameObject.SetActive (true);
 		storyPanelAnim.SetTrigger ("Show");
 
-        // Loading finishes a few frames later, so tex, vo and asset are not ready yet; the 0.4 s
-        // SwipePic delay and the text fade-in give the load time to complete before they are used.
+        // Loading finishes some frames later, so tex, vo and asset are not ready yet; AssetLoad
+        // starts SwipePic only once they are.
         StartCoroutine("AssetLoad", name);
 		
 		introed = false;
@@ -725,8 +728,6 @@ public class StoryManager : MonoBehaviour
         // also undoes any partial fade.
         audia.volume = 0.3f;
         audia.Play();
-
-		Invoke ("SwipePic", 0.4f);
     }
 
 

@@ -37,7 +37,7 @@ public class ExitButton : MonoBehaviour
     {
         // Acts only while a world page is open, so a second click during the closing animation
         // does nothing.
-        if (LevelButton.pressed)
+        if (LevelButton.pressed && !closing)
         {
             transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
             MenuSound.instance.MenuPop();

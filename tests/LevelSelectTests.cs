@@ -455,6 +455,18 @@ public class LevelSelectGiftTests
         foreach (string key in new[] { "GiftFoodCount", "GiftCoinCount", "GiftCapitalCount", "GiftTwoXCount" }) Assert.Equal(0, LS.Pref(key));
     }
 
+    [Fact]
+    public void AFoodGiftWithEveryFoodOfItsKindOwnedGivesNothingAndAFirstCooldownIsSaved()
+    {
+        HostRun host = new HostRun(LS.Drop(LS.At30(), "GiftCapitalCount"));
+        host.Run(LS.Open);
+        Assert.True(PlayerPrefs.HasKey("GiftCapitalTime"));
+        // The admin unlock owns every food at once; the gift finds none left before the map reloads.
+        host.Run("send Managers/Level HAX_Unlock\nsend Managers/Gift GetFoodGift\nwait 0.5\nsend UI/GiftPopup ActivateGift\nwait 0.3");
+        foreach (string kind in new[] { "dog", "bird", "cat" }) Assert.NotEqual(13, LS.Pref(kind + "FoodCount"));
+        Assert.False(LS.On("UI/Purchase"));
+    }
+
     [Theory]
     [InlineData("Food", "Food", 59, false)]
     [InlineData("Food", "Food", 61, true)]

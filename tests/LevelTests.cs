@@ -337,6 +337,7 @@ public class LevelBonusTests
     [InlineData("WatchAdForDouble", "ready", 2)]
     [InlineData("WatchAdForDouble", "skip", 1)]
     [InlineData("WatchAdForTriple", "ready", 3)]
+    [InlineData("WatchAdForTriple", "skip", 1)]
     public void DoubleAndTripleCashNeedTheVideoWatched(string ad, string answer, int times)
     {
         HostRun host = Lv.Host("levelsUnlocked=i:20");
@@ -344,6 +345,8 @@ public class LevelBonusTests
         int cash = Lv.Int(won, "Cash"), final = 3 * Lv.Int(won, "PayRate");
         string output = host.Run("ads " + answer + "\nsend WinPanel " + ad + "\nwait 3\nprefs");
         Assert.Equal(cash + (times - 1) * final, Lv.Int(output, "Cash"));
+        // The triple's blocker stays over a used bonus and goes when the video was not watched.
+        Assert.Equal(times == 3, Host.Game.Find("WinPanel/Level_Clear/Blocker").activeSelf);
     }
 }
 
