@@ -60,6 +60,7 @@ public class Changer : MonoBehaviour
                     break;
 
                 case foods.grain:
+                case foods.vege:
                     s.changeFood("grain");
                     break;
             }

@@ -231,8 +231,8 @@ public class HP_Line_CS : MonoBehaviour
 				
 				lastTap = Time.time;
 					
-				//If the line is too small, reuse the line
-				if (line.points2.Count <= 3)
+				//If the line is too small, or it sits in the last slot, reuse the line
+				if (line.points2.Count <= 3 || lineGroupIndex == numberOfLines - 1)
 				{
 					line.points2.Clear();
 					line.Draw();
@@ -319,8 +319,9 @@ public class HP_Line_CS : MonoBehaviour
 		else
 		{
 			// With no charges left the line is only flashed red and widened, then restored to its
-			// original width and world colour on the second pass; nothing is deleted.
-			float tempSize = daline.lineWidth;
+			// drawn width and world colour on the second pass, also when flashes overlap; nothing is
+			// deleted.
+			float tempSize = useLineWidth;
 			daline.SetColor(Color.red);
 			daline.lineWidth *= 1.2f;
 			daline.Draw();
@@ -457,6 +458,7 @@ public class HP_Line_CS : MonoBehaviour
 			GameObject.Find("Tutorial").transform.Find("Arrow").gameObject.SetActive(true);
 		}
 			
+		lineGroup[lineGroupIndex + 1] = lineGroup[lineGroupIndex]; // a stroke in progress moves up a slot
 		lineGroup[lineGroupIndex] = tut_line;
 		lineGroupIndex++;
 	}

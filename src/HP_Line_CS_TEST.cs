@@ -223,8 +223,8 @@ public class HP_Line_CS_TEST : MonoBehaviour
 				//Not either of above, save line and move token index to next 'free'
 				lastTap = Time.time;
 
-				//Check for EDGE CASE SO its 1 tap or can DELETE RIGHT AWAY
-				if (line.points2.Count <= 3) {
+				//Check for EDGE CASE SO its 1 tap or can DELETE RIGHT AWAY, or the last slot is reached
+				if (line.points2.Count <= 3 || lineGroupIndex == numberOfLines - 1) {
 					line.points2.Clear ();
 					unUsedLine = true;
 					print ("Never Mind, there was only 1 POINT on that line. Ill Remove It");
@@ -232,8 +232,8 @@ public class HP_Line_CS_TEST : MonoBehaviour
 					chalk.Stop();
 					parti1.Stop();
 					StartCoroutine ("LerpLine", line);
-					// Advances to the next free slot. Nothing checks this against numberOfLines
-					// (100), and the next CreateNewLine writes at this index.
+					// Advances to the next free slot, at most the last of numberOfLines (100),
+					// which the next CreateNewLine writes.
 					lineGroupIndex++;
 				}
 				drew = false;
@@ -311,8 +311,8 @@ private bool gameOver;
 
 		//No deletes left: flash the line red and the overlay as feedback, the line itself stays.
 		} else {
-			// The width is saved here and restored on the second pass of the flash loop.
-			float tempSize = daline.lineWidth;
+			// The drawn width is restored on the second pass of the flash loop, also when flashes overlap.
+			float tempSize = useLineWidth;
 			daline.SetColor(Color.red);
 			daline.lineWidth *= 1.2f;
 			daline.Draw ();
@@ -449,6 +449,7 @@ private bool gameOver;
 			StartCoroutine("ShowTutText");
 		}
 		//Store the tutorial line in the group so it can be deleted like any other
+		lineGroup [lineGroupIndex + 1] = lineGroup [lineGroupIndex]; // a stroke in progress moves up a slot
 		lineGroup [lineGroupIndex] = tut_line;
 		lineGroupIndex++;
 	}

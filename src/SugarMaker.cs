@@ -40,6 +40,7 @@ public class SugarMaker : MonoBehaviour
     public bool hintRetap;
 
     GameObject tempItems;
+    bool shaking;
     void Awake()
     {
         // The last instance to wake replaces any earlier one, and other scripts reach the
@@ -206,6 +207,9 @@ public class SugarMaker : MonoBehaviour
 
     IEnumerator DispenserShake()
     {
+        // One shake at a time, so a second one cannot take a dipped position as its origin.
+        if (shaking) yield break;
+        shaking = true;
         Vector3 origin = transform.position;
         float shakeAmount = 0.3f;
         // Each pass dips by half, full, half and back over four frames, and the depth shrinks by a
@@ -224,6 +228,7 @@ public class SugarMaker : MonoBehaviour
 
             shakeAmount -= decreaseAmount;
         }
+        shaking = false;
     }
 
     /// <summary>
@@ -342,6 +347,9 @@ public class SugarMaker : MonoBehaviour
         {
             // ShowArrow rechecks dispense, so reopening within the second keeps the arrow hidden.
             Invoke("ShowArrow", 1f);
+            // make is waiting to spawn: it stops, and the unit it took for that spawn goes back.
+            StopCoroutine("make");
+            bloodBarAmount[currentTank]++;
             
         }
     }

@@ -31,8 +31,8 @@ public class Tester : MonoBehaviour
             if (angle >= 20 && angle <=160)
             {
                 // The first show snaps straight to the angle so smoothing doesn't swing in from an
-                // old rotation.
-                if (!display.activeSelf)
+                // old rotation; a display still shrinking away is shown again too.
+                if (!display.activeSelf || hiding)
                 {
                     Show();
                     Vector3 fromAngles = transform.eulerAngles;

@@ -32,7 +32,8 @@ public class TiltGravity : MonoBehaviour
 
     void ShowTut()
     {
-        phoneRoot.SetActive(true);
+        // Not once the tilt has already passed the tutorial.
+        if (tutorial) phoneRoot.SetActive(true);
     }
     
     void FixedUpdate()

@@ -41,6 +41,11 @@ static class Lv
 
 public class LevelDrawingTests
 {
+    static int DrawnLines()
+    {
+        return System.Linq.Enumerable.Count(UnityEngine.GameObject.FindGameObjectsWithTag("Line"), l => l.GetComponent<UnityEngine.EdgeCollider2D>().points.Length > 0);
+    }
+
     [Fact]
     public void DragDrawsALineThatADoubleTapDeletesAndUndoClears()
     {
@@ -72,6 +77,21 @@ public class LevelDrawingTests
         Assert.Equal("0", Lv.Value(output, "deleteCount"));
         Assert.True(Lv.Active(output, "UI/DeleteWarning"));
     }
+
+    [Fact]
+    public void AStrokeHeldWhileTheTutorialLineLandsKeepsItsSlotAndTheHundredthStrokeIsNotKept()
+    {
+        HostRun host = Lv.Host();
+        // The tutorial line lands while the stroke is held: undo then takes the stroke.
+        host.Play(6, "mouse down 200 800\nmouse drag 400 800\nwait 1\nmouse drag 600 800\nmouse drag 800 800\nmouse up 800 800\nwait 1\nsend LineDrawer UndoLine");
+        Assert.Equal(1, DrawnLines());
+
+        string script = "load Lv5\nwait 2\n";
+        for (int i = 0; i < 101; i++) script += "mouse down 200 700\nmouse drag 400 700\nmouse drag 600 700\nmouse drag 800 700\nmouse up 800 700\n";
+        host.Run(script);
+        Assert.Equal(99, DrawnLines());
+        Assert.DoesNotContain("Exception", host.Log);
+    }
 }
 
 public class LevelDispenserTests
@@ -84,9 +104,13 @@ public class LevelDispenserTests
         Assert.Equal("True", Lv.Value(open, "dispense"));
         Assert.Equal("[10, 10, 7]", Lv.Value(open, "bloodBarAmount"));
         Assert.Contains("Sugar(Clone) tag", open);
+        // A tap closes at once: the food that was waiting is not made, its unit stays in the tank.
         string closed = host.Run(Lv.OpenDispenser + "wait 2\nshow Dispenser\nscreen");
         Assert.Equal("False", Lv.Value(closed, "dispense"));
-        Assert.Contains("Dispenser/Count: 7", closed);
+        Assert.Contains("Dispenser/Count: 8", closed);
+        // Closed and opened again within a wait: still one food every half second.
+        string again = host.Run(Lv.OpenDispenser + "wait 0.2\n" + Lv.OpenDispenser + Lv.OpenDispenser + "wait 1.1\nshow Dispenser");
+        Assert.Equal("[10, 10, 5]", Lv.Value(again, "bloodBarAmount"));
 
         string clog = host.Run("load Lv5\nwait 2\n" + Lv.OpenDispenser + "wait 0.6\ncontact Dispenser/Mouth Sugar(Clone)\nwait 0.5\ncontact Dispenser/Mouth Sugar(Clone)#2\nwait 0.5\ncontact Dispenser/Mouth Sugar(Clone)#3\nwait 2.5\nscreen\nshow Dispenser");
         Assert.Contains("Dispenser/Count: Error", clog);
@@ -110,6 +134,8 @@ public class LevelDispenserTests
         Assert.Equal("[0, 0, 0]", Lv.Value(last, "bloodBarAmount"));
         Assert.Equal("0", Lv.Value(last, "currentTank"));
         Assert.Equal("False", Lv.Value(last, "dispense"));
+        // Two quick taps on the empty dispenser: it shakes and comes back to its place.
+        Assert.Contains("Dispenser tag Untagged at (0.0, 15.0, 0.0)", host.Run(Lv.OpenDispenser + Lv.OpenDispenser + "wait 1\nshow Dispenser"));
     }
 
     [Fact]
@@ -159,6 +185,16 @@ public class LevelFeedingTests
         string output = host.Play(28, Lv.OpenDispenser + "wait 0.6\n" + (changer == "" ? "" : "contact Sugar(Clone) " + changer + "\n") +
             "contact Sugar(Clone) Pets/" + pet + "(Clone)\nwait 1\nshow Pets/" + pet + "(Clone)");
         Assert.Equal(needAfter.ToString(), Lv.Value(output, "m_need"));
+    }
+
+    [Fact]
+    public void AVegetableGateGivesTheBirdsGrain()
+    {
+        HostRun host = Lv.Host();
+        host.Play(28, "");
+        Host.Game.Find("Changers/Grain").GetComponent<Changer>().food = Changer.foods.vege;
+        string output = host.Run(Lv.OpenDispenser + "wait 0.6\ncontact Sugar(Clone) Changers/Grain\ncontact Sugar(Clone) Pets/bird_00(Clone)\nwait 1\nshow Pets/bird_00(Clone)");
+        Assert.Equal("9", Lv.Value(output, "m_need"));
     }
 }
 
