@@ -66,17 +66,12 @@ public class LabTests
     {
         HostRun host = new HostRun();
         host.Run("load _Lab\nwait 0.5\nmouse down 100 1500\nmouse drag 300 1500\nwait 2\nmouse drag 500 1500\nmouse drag 700 1500\nmouse up 700 1500\nsend LineTest UndoLine");
-        Assert.Equal(3, DrawnLines());
+        Assert.Equal(3, Lv.DrawnLines());
         string script = "";
         for (int i = 0; i < 100; i++) script += "mouse down 100 1500\nmouse drag 300 1500\nmouse drag 500 1500\nmouse drag 700 1500\nmouse up 700 1500\n";
         host.Run(script);
         Assert.Equal(100, GameObject.FindGameObjectsWithTag("Line").Length);
         Assert.DoesNotContain("Exception", host.Log);
-    }
-
-    static int DrawnLines()
-    {
-        return GameObject.FindGameObjectsWithTag("Line").Count(l => l.GetComponent<EdgeCollider2D>().points.Length > 0);
     }
 
     [Fact]

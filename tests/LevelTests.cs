@@ -33,6 +33,12 @@ static class Lv
 
     public static int Int(string output, string key) { return int.Parse(Value(output, key) ?? "0"); }
 
+    /// <summary>The drawn lines that hold points.</summary>
+    public static int DrawnLines()
+    {
+        return System.Linq.Enumerable.Count(UnityEngine.GameObject.FindGameObjectsWithTag("Line"), l => l.GetComponent<UnityEngine.EdgeCollider2D>().points.Length > 0);
+    }
+
     public static bool Active(string output, string path)
     {
         return Regex.IsMatch(output, "^" + Regex.Escape(path) + " tag", RegexOptions.Multiline);
@@ -41,11 +47,6 @@ static class Lv
 
 public class LevelDrawingTests
 {
-    static int DrawnLines()
-    {
-        return System.Linq.Enumerable.Count(UnityEngine.GameObject.FindGameObjectsWithTag("Line"), l => l.GetComponent<UnityEngine.EdgeCollider2D>().points.Length > 0);
-    }
-
     [Fact]
     public void DragDrawsALineThatADoubleTapDeletesAndUndoClears()
     {
@@ -84,12 +85,12 @@ public class LevelDrawingTests
         HostRun host = Lv.Host();
         // The tutorial line lands while the stroke is held: undo then takes the stroke.
         host.Play(6, "mouse down 200 800\nmouse drag 400 800\nwait 1\nmouse drag 600 800\nmouse drag 800 800\nmouse up 800 800\nwait 1\nsend LineDrawer UndoLine");
-        Assert.Equal(1, DrawnLines());
+        Assert.Equal(1, Lv.DrawnLines());
 
         string script = "load Lv5\nwait 2\n";
         for (int i = 0; i < 101; i++) script += "mouse down 200 700\nmouse drag 400 700\nmouse drag 600 700\nmouse drag 800 700\nmouse up 800 700\n";
         host.Run(script);
-        Assert.Equal(99, DrawnLines());
+        Assert.Equal(99, Lv.DrawnLines());
         Assert.DoesNotContain("Exception", host.Log);
     }
 }
