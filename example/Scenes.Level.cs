@@ -234,7 +234,7 @@ namespace Host
             }
             if (level <= 4 || level == 6)
             {
-                Initializetutorial it = Add<Initializetutorial>("InitTutorial");
+                InitializeTutorial it = Add<InitializeTutorial>("InitTutorial");
                 List<GameObject> items = new List<GameObject>();
                 foreach (string p in new[] { "Tutorials", "Tutorial_lv2", "Tutorial", "UI/Specials/Arrow" })
                     if (Game.Find(p) != null && (p != "UI/Specials/Arrow" || level == 3)) items.Add(Game.Find(p));

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Initializetutorial : MonoBehaviour
+public class InitializeTutorial : MonoBehaviour
 {
 
     public GameObject[] myItems;

@@ -1194,17 +1194,3 @@ public class StoryManager : MonoBehaviour
 
     bool replay;
 }
-
-
-public class StoryTapper : MonoBehaviour
-{
-	// Use this for initialization
-	void Start ()
-	{
-	}
-	
-	// Update is called once per frame
-	void Update ()
-	{
-	}
-}
