@@ -55,7 +55,7 @@ public class ShopManager : MonoBehaviour
 	}
 	
 	
-	private GameObject tempObj;
+	private GameObject shownErrorPopup;
 	public UILabel dogPetCostLabel, birdPetCostLabel, catPetCostLabel;
 	public GameObject birdPetLock, catPetLock;
 	
@@ -92,7 +92,7 @@ public class ShopManager : MonoBehaviour
 	[Header("FOOD SPRITES")]
 	public Sprite[] dogFoodSprites, birdFoodSprites, catFoodSprites;
 	public UICenterOnChild CompanyPanelUICenter, PetPanelUICenter;
-	private UI2DSprite daSprite;
+	private UI2DSprite boughtPetFrame;
 	private StringBuilder prefString = new StringBuilder(); // global declaration so that StringBuilder doesnt create a new instance every time method is called
 	private bool watchedAds;
 	
@@ -625,16 +625,16 @@ public class ShopManager : MonoBehaviour
 		switch (petType)
 		{
 			case "dogPet":
-				tempObj = dogPetErrorPopup;
+				shownErrorPopup = dogPetErrorPopup;
 				break;
 			case "birdPet":
-				tempObj = birdPetErrorPopup;
+				shownErrorPopup = birdPetErrorPopup;
 				break;
 			case "catPet":
-				tempObj = catPetErrorPopup;
+				shownErrorPopup = catPetErrorPopup;
 				break;
 			default:
-				tempObj = dogPetErrorPopup;
+				shownErrorPopup = dogPetErrorPopup;
 				break;
 		}
 		
@@ -642,10 +642,10 @@ public class ShopManager : MonoBehaviour
 		// Cancelling a pending hide stops an earlier popup's timer from closing the new one early.
 		// Only one popup object is tracked at a time.
 		CancelInvoke("Deactivate");
-		tempObj.SetActive(true);
+		shownErrorPopup.SetActive(true);
 		Invoke("Deactivate", 1.0f);
 	}
-	void Deactivate () { tempObj.SetActive(false); }
+	void Deactivate () { shownErrorPopup.SetActive(false); }
 	
 	bool free;
 	bool nikitaSpecial;
@@ -753,7 +753,7 @@ public class ShopManager : MonoBehaviour
 			case "dogPet":
 				dogPet[finalIndex].lockedBox.SetActive(false);
 				dogPet[finalIndex].activeBox.SetActive(true);
-				daSprite = dogPet[finalIndex].activeBox.GetComponent<UI2DSprite>();
+				boughtPetFrame = dogPet[finalIndex].activeBox.GetComponent<UI2DSprite>();
 				
 				foodItems.dogPet[finalIndex].bought = true;
 				dogPet[finalIndex].petName.text = foodItems.dogPet[finalIndex].alias;
@@ -776,7 +776,7 @@ public class ShopManager : MonoBehaviour
 			case "birdPet":
 				birdPet[finalIndex].lockedBox.SetActive(false);
 				birdPet[finalIndex].activeBox.SetActive(true);
-				daSprite = birdPet[finalIndex].activeBox.GetComponent<UI2DSprite>();
+				boughtPetFrame = birdPet[finalIndex].activeBox.GetComponent<UI2DSprite>();
 				
 				foodItems.birdPet[finalIndex].bought = true;
 				birdPet[finalIndex].petName.text = foodItems.birdPet[finalIndex].alias;
@@ -797,7 +797,7 @@ public class ShopManager : MonoBehaviour
 			case "catPet":
 				catPet[finalIndex].lockedBox.SetActive(false);
 				catPet[finalIndex].activeBox.SetActive(true);
-				daSprite = catPet[finalIndex].activeBox.GetComponent<UI2DSprite>();
+				boughtPetFrame = catPet[finalIndex].activeBox.GetComponent<UI2DSprite>();
 				
 				foodItems.catPet[finalIndex].bought = true;
 				catPet[finalIndex].petName.text = foodItems.catPet[finalIndex].alias;
@@ -828,9 +828,9 @@ public class ShopManager : MonoBehaviour
 	{
 		for(int j = 0; j < 3; j++)
 		{
-			daSprite.color = Color.green;
+			boughtPetFrame.color = Color.green;
 			yield return new WaitForSeconds(0.5f);
-			daSprite.color = Color.white;
+			boughtPetFrame.color = Color.white;
 			yield return new WaitForSeconds(0.3f);
 		}
 	}
@@ -1838,7 +1838,7 @@ public class ShopManager : MonoBehaviour
 		plus5.GetComponent<TweenPosition>().ResetToBeginning();
 		plus5.GetComponent<TweenPosition>().enabled = true;
 		
-		// The bought pet's frame flashes after the panel closes. daSprite was set in
+		// The bought pet's frame flashes after the panel closes. boughtPetFrame was set in
 		// FinaliseBuyPet.
 		StartCoroutine("FlashPetFrame");
 	}
