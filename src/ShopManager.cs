@@ -162,16 +162,16 @@ public class ShopManager : MonoBehaviour
 	{
 		foodOwned = 0;
 		int i;
-		StringBuilder _Ni = new StringBuilder();
+		StringBuilder keyBuilder = new StringBuilder();
 		
 		// The food keys are dogFood_00, dogFood_01 and so on, with two-digit indices. StringPrefs
 		// and FreeFood write the same format.
 		for(i = 0; i < dogFoodIcon.Length; i++)
 		{
-			_Ni.Length = 0; // _Ni.Clear();
-			_Ni.Append( "dogFood_" ).Append( i.ToString("00") );
+			keyBuilder.Length = 0; // keyBuilder.Clear();
+			keyBuilder.Append( "dogFood_" ).Append( i.ToString("00") );
 			
-			if( PlayerPrefs.HasKey( _Ni.ToString() ) )
+			if( PlayerPrefs.HasKey( keyBuilder.ToString() ) )
 			{
 				foodOwned++;
 				// meatCount starts at zero only for a new component. Calling InitFoods again would
@@ -187,10 +187,10 @@ public class ShopManager : MonoBehaviour
 		}
 		for(i = 0; i < birdFoodIcon.Length; i++)
 		{
-			_Ni.Length = 0;
-			_Ni.Append( "birdFood_" ).Append( i.ToString("00") );
+			keyBuilder.Length = 0;
+			keyBuilder.Append( "birdFood_" ).Append( i.ToString("00") );
 			
-			if( PlayerPrefs.HasKey( _Ni.ToString() ) )
+			if( PlayerPrefs.HasKey( keyBuilder.ToString() ) )
 			{
 				vegeCount++;
 				foodOwned++;
@@ -204,10 +204,10 @@ public class ShopManager : MonoBehaviour
 		}
 		for(i = 0; i < catFoodIcon.Length; i++)
 		{
-			_Ni.Length = 0;
-			_Ni.Append( "catFood_" ).Append( i.ToString("00") );
+			keyBuilder.Length = 0;
+			keyBuilder.Append( "catFood_" ).Append( i.ToString("00") );
 			
-			if( PlayerPrefs.HasKey( _Ni.ToString() ) )
+			if( PlayerPrefs.HasKey( keyBuilder.ToString() ) )
 			{
 				fishCount++;
 				foodOwned++;
@@ -225,7 +225,7 @@ public class ShopManager : MonoBehaviour
 	
 	void InitPets ()
 	{
-		StringBuilder _Ni = new StringBuilder();
+		StringBuilder keyBuilder = new StringBuilder();
 		dogsOwned = birdsOwned = catsOwned = 0;
 		int i = 0;
 		
@@ -233,10 +233,10 @@ public class ShopManager : MonoBehaviour
 		// not its value.
 		for(i = 0; i < dogPet.Length; i++)
 		{
-			_Ni.Length = 0;
-			_Ni.Append( "dog_" ).Append( i.ToString("00") );
+			keyBuilder.Length = 0;
+			keyBuilder.Append( "dog_" ).Append( i.ToString("00") );
 			
-			if( PlayerPrefs.HasKey( _Ni.ToString() ) )
+			if( PlayerPrefs.HasKey( keyBuilder.ToString() ) )
 			{
 				dogPet[i].petName.text = foodItems.dogPet[i].alias;
 				dogsOwned++;
@@ -259,10 +259,10 @@ public class ShopManager : MonoBehaviour
 		
 		for(i = 0; i < birdPet.Length; i++)
 		{
-			_Ni.Length = 0;
-			_Ni.Append( "bird_" ).Append( i.ToString("00") );
+			keyBuilder.Length = 0;
+			keyBuilder.Append( "bird_" ).Append( i.ToString("00") );
 			
-			if( PlayerPrefs.HasKey( _Ni.ToString() ) )
+			if( PlayerPrefs.HasKey( keyBuilder.ToString() ) )
 			{
 				birdPet[i].petName.text = foodItems.birdPet[i].alias;
 				birdsOwned++;
@@ -283,10 +283,10 @@ public class ShopManager : MonoBehaviour
 		
 		for(i = 0; i < catPet.Length; i++)
 		{
-			_Ni.Length = 0;
-			_Ni.Append( "cat_" ).Append( i.ToString("00") );
+			keyBuilder.Length = 0;
+			keyBuilder.Append( "cat_" ).Append( i.ToString("00") );
 			
-			if( PlayerPrefs.HasKey( _Ni.ToString() ) )
+			if( PlayerPrefs.HasKey( keyBuilder.ToString() ) )
 			{
 				catPet[i].petName.text = foodItems.catPet[i].alias;
 				catsOwned++;
@@ -658,24 +658,24 @@ public class ShopManager : MonoBehaviour
 		
 		bool refundRoutine = true;
 		
-		Item[] daPet = foodItems.dogPet;
+		Item[] petItems = foodItems.dogPet;
 		
 		switch (petType)
 		{
 			case "dogPet":
-				daPet = foodItems.dogPet;
+				petItems = foodItems.dogPet;
 				productCost = dogPetCost;
 				break;
 			case "birdPet":
-				daPet = foodItems.birdPet;
+				petItems = foodItems.birdPet;
 				productCost = birdPetCost;
 				break;
 			case "catPet":
-				daPet = foodItems.catPet;
+				petItems = foodItems.catPet;
 				productCost = catPetCost;
 				break;
 			default:
-				daPet = foodItems.dogPet;
+				petItems = foodItems.dogPet;
 				break;
 		}
 		
@@ -700,8 +700,8 @@ public class ShopManager : MonoBehaviour
 			// add to list
 			List<int> whiteList = new List<int>();
 			
-			for(int i = 0; i < daPet.Length; i++)
-				if(!daPet[i].bought)
+			for(int i = 0; i < petItems.Length; i++)
+				if(!petItems[i].bought)
 					whiteList.Add(i);
 			
 			// If every pet of this type is owned, chosenPet stays 0 and pet 0 is offered again.
@@ -715,7 +715,7 @@ public class ShopManager : MonoBehaviour
 				nikitaSpecial = true;
 			}
 			
-			StartCoroutine( InitMessage( daPet[chosenPet].alias, "PetBody/" + petType + chosenPet.ToString("00") ) );
+			StartCoroutine( InitMessage( petItems[chosenPet].alias, "PetBody/" + petType + chosenPet.ToString("00") ) );
 			
 			finalIndex = chosenPet;
 			finalType = petType;
@@ -1258,8 +1258,8 @@ public class ShopManager : MonoBehaviour
 		
 		for(int i = 0; i < howManyCoins; i++)
 		{
-			Vector3 randyPos = new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0);
-			StartCoroutine( SpreadCoin( phoenixCoins[i].transform, randyPos ) );
+			Vector3 targetPos = new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0);
+			StartCoroutine( SpreadCoin( phoenixCoins[i].transform, targetPos ) );
 		}
 		
 		totalCoin = howManyCoins;
@@ -1311,13 +1311,13 @@ public class ShopManager : MonoBehaviour
 	
 	public IEnumerator RaiseCoinSound ()
 	{
-		float wat = 0;
+		float progress = 0;
 		for(int i = 0; i < totalCoin - 1; i++)
 		{
 			// Pitch climbs from 0.7 toward 1.0 across the coins. For example, with 10 coins the
 			// steps run 0.7, 0.73 … 0.97, nine ticks in all, followed by the completion sound.
-			wat = (float)i/(float)totalCoin;
-			coinPitch = 0.7f + (0.3f*wat);
+			progress = (float)i/(float)totalCoin;
+			coinPitch = 0.7f + (0.3f*progress);
 			MenuSound.instance.MoneyFill(coinPitch);
 			
 			yield return new WaitForSeconds(0.05f);
@@ -1557,25 +1557,25 @@ public class ShopManager : MonoBehaviour
 		// This value is not used below.
 		int randyFile = Random.Range(0, 32);
 		
-		bool randyGender = Random.Range(0,2) == 1 ? true : false;
-		clientName.text = ( randyGender ? maleClientNames[Random.Range(0, maleClientNames.Length)] : femaleClientNames[Random.Range(0, femaleClientNames.Length)] );
+		bool isMale = Random.Range(0,2) == 1 ? true : false;
+		clientName.text = ( isMale ? maleClientNames[Random.Range(0, maleClientNames.Length)] : femaleClientNames[Random.Range(0, femaleClientNames.Length)] );
 		
 		// A special dog purchase forces the reserved client name and the female avatar set.
 		if(nikitaSpecial)
 		{
 			nikitaSpecial = false;
 			clientName.text = "Wren E";
-			randyGender = false;
+			isMale = false;
 		}
 		else if(clientName.text == "Wren E" && !nikitaSpecial)
 		{
-			randyGender = true;
-			clientName.text = ( randyGender ? maleClientNames[Random.Range(0, maleClientNames.Length)] : femaleClientNames[Random.Range(0, femaleClientNames.Length)] );
+			isMale = true;
+			clientName.text = ( isMale ? maleClientNames[Random.Range(0, maleClientNames.Length)] : femaleClientNames[Random.Range(0, femaleClientNames.Length)] );
 		}
 		
 		// A name missing from SpecialAvatarCheck returns null. The resource path then ends with
 		// nothing after the folder.
-		rscFile = SpecialAvatarCheck(randyGender, clientName.text);
+		rscFile = SpecialAvatarCheck(isMale, clientName.text);
 		
 		clientAvatar.sprite2D = Resources.Load<Sprite>( "AvatarS/" + rscFile );
 		clientSpeech.text = clientQuotes[Random.Range(0, clientQuotes.Length)];
@@ -1769,7 +1769,7 @@ public class ShopManager : MonoBehaviour
 		MenuSound.instance.PayRise();
 		yield return new WaitForSeconds(0.75f);
 		
-		float daPitch = 1.0f;
+		float pitch = 1.0f;
 		
 		plus5.SetActive(true);
 		// This runs increase+1 times so the last printed value reaches the new rate. For example,
@@ -1778,8 +1778,8 @@ public class ShopManager : MonoBehaviour
 		{
 			coinValue[2].text = coinValue[1].text = coinValue[0].text = "$" + before++;
 			
-			MenuSound.instance.MoneyFill(daPitch);
-			daPitch += 0.02f;
+			MenuSound.instance.MoneyFill(pitch);
+			pitch += 0.02f;
 			yield return new WaitForSeconds(0.04f);
 		}
 		
@@ -1796,8 +1796,8 @@ public class ShopManager : MonoBehaviour
 			// rate increase.
 			maxValue.text = "MAX Income: $" + (beforeMax+=3);
 			
-			MenuSound.instance.MoneyFill(daPitch);
-			daPitch += 0.02f;
+			MenuSound.instance.MoneyFill(pitch);
+			pitch += 0.02f;
 			yield return new WaitForSeconds(0.04f);
 		}
 		
