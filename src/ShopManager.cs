@@ -2008,12 +2008,11 @@ public class ShopManager : MonoBehaviour
 	
 	public void TutorialFinger ()
 	{
-		int shopLvl = shopLevel;
 		bool active = false;
 		
 		// The finger only appears on levels that unlock a new gift. Any other level returns early
 		// without showing it.
-		switch (shopLvl)
+		switch (shopLevel)
 		{
 			case 1:
 				handFinger.localPosition = tutorialNode[0].localPosition;
