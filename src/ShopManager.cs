@@ -656,8 +656,6 @@ public class ShopManager : MonoBehaviour
 		int chosenPet = 0;
 		int productCost = 0;
 		
-		bool refundRoutine = true;
-		
 		Item[] petItems = foodItems.dogPet;
 		
 		switch (petType)
@@ -1339,7 +1337,6 @@ public class ShopManager : MonoBehaviour
 		int low = high - PlayerPrefs.GetInt("cashEarntLast");
 		int lerpNum = low;
 		float t = 0;
-		float pitch = 0;
 		while(t < 1)
 		{
 			t += Time.deltaTime;
