@@ -40,7 +40,7 @@ public class WinPanel : MonoBehaviour
 
 	private int[] cashReward;
 	private bool[] star;
-	private int tempStars;
+	private int earnedStars;
 
 	private bool bonusUsed;
 
@@ -147,15 +147,15 @@ public class WinPanel : MonoBehaviour
 
 		star = new bool[3];
 
-		int temp = PlayerPrefs.GetInt("levelsUnlocked");
+		int levelsUnlocked = PlayerPrefs.GetInt("levelsUnlocked");
 
 		// Block Ads access at start...
-		if (temp < 5)
+		if (levelsUnlocked < 5)
 		{
 			blocker.SetActive(true);
 			dontShowBonus = true;
 		}
-		else if (temp < 13)
+		else if (levelsUnlocked < 13)
 		{
 			button100.gameObject.SetActive(false);
 
@@ -206,7 +206,7 @@ public class WinPanel : MonoBehaviour
 		anim.SetTrigger("win");
 		StopSugar();
 
-		int temp = SavingPlayerPrefs();
+		int starCount = SavingPlayerPrefs();
 
 		HP_Line_CS.instance.GameOver();
 		gameObject.GetComponent<GameMenu>().CheckEndTurbo();
@@ -214,7 +214,7 @@ public class WinPanel : MonoBehaviour
 
 		if (SoundMaster.me)
 		{
-			SoundMaster.me.PlayWin(temp);
+			SoundMaster.me.PlayWin(starCount);
 		}
 
 		if (AdsManager.instance && PlayerPrefs.GetInt("ShowAds") == 1)
@@ -414,7 +414,7 @@ public class WinPanel : MonoBehaviour
 		if (reviewTime)
 		{
 			int count = 0;
-			switch (tempStars)
+			switch (earnedStars)
 			{
 			// Each star count steps through its own review list in turn. The index is saved and
 			// wraps back to the start, so reviews repeat only after the whole list has been shown.
@@ -491,29 +491,29 @@ public class WinPanel : MonoBehaviour
 		{
 			star[0] = true;
 			lights[0].color = Color.green;
-			tempStars++;
+			earnedStars++;
 		}
 		if (SugarMaker.instance.currentTank >= 1)
 		{
 			star[1] = true;
 			lights[1].color = Color.green;
-			tempStars++;
+			earnedStars++;
 		}
 		if (SugarMaker.instance.currentTank >= 2)
 		{
 			star[2] = true;
 			lights[2].color = Color.green;
-			tempStars++;
+			earnedStars++;
 		}
 
 		oldStarRecord = PlayerPrefs.GetInt("level" + level.ToString());
 
 		// A run with zero stars saves no record, unlocks nothing, and leaves newRecord false.
-		if (tempStars > 0)
+		if (earnedStars > 0)
 		{
-			if (tempStars > oldStarRecord)
+			if (earnedStars > oldStarRecord)
 			{
-				PlayerPrefs.SetInt("level" + level.ToString(), tempStars);
+				PlayerPrefs.SetInt("level" + level.ToString(), earnedStars);
 				newRecord = true;
 			}
 
@@ -550,7 +550,7 @@ public class WinPanel : MonoBehaviour
 		// Money Allocation only on a new star record...
 		if (newRecord)
 		{
-			for (int i = 0; i < tempStars; i++)
+			for (int i = 0; i < earnedStars; i++)
 			{
 				if (!dontGetStar[i])
 				{
@@ -578,9 +578,9 @@ public class WinPanel : MonoBehaviour
 
 		PlayerPrefs.Save();
 
-		Analytix.LevelComplete(level, tempStars, PlayerPrefs.GetInt("PlayerReplayed"), Time.timeSinceLevelLoad + PlayerPrefs.GetFloat("RetryDuration"));
+		Analytix.LevelComplete(level, earnedStars, PlayerPrefs.GetInt("PlayerReplayed"), Time.timeSinceLevelLoad + PlayerPrefs.GetFloat("RetryDuration"));
 
-		return tempStars;
+		return earnedStars;
 	}
 
 	void DynamicEnding()
@@ -591,12 +591,12 @@ public class WinPanel : MonoBehaviour
 
 		// Badges are chosen in priority order and at most one is picked. Each successful branch
 		// returns straight away after starting that badge's cooldown.
-		int tempLevel = PlayerPrefs.GetInt("levelsUnlocked");
+		int levelsUnlocked = PlayerPrefs.GetInt("levelsUnlocked");
 
-		if (tempLevel >= 7)
+		if (levelsUnlocked >= 7)
 		{
 			// Show Triple Cash: need an ad available + user must have more than 1 FuelTank + must be first playthough + any 2 stars or more
-			if (PlayerPrefs.GetInt("badge_Triple") <= 0 && AdsManager.instance.IsReadyRewardedVideo() && tempLevel >= 14 && PlayerPrefs.GetInt("Petrol") > 1 && oldStarRecord == 0 && tempStars >= 2)
+			if (PlayerPrefs.GetInt("badge_Triple") <= 0 && AdsManager.instance.IsReadyRewardedVideo() && levelsUnlocked >= 14 && PlayerPrefs.GetInt("Petrol") > 1 && oldStarRecord == 0 && earnedStars >= 2)
 			{
 				tripleTime = true;
 				PlayerPrefs.SetInt("badge_Triple", 5);
@@ -653,7 +653,7 @@ public class WinPanel : MonoBehaviour
 				}
 
 				// Check if Shop is upgradable, make sure not unlocked the ionic soda.
-				if (tempLevel >= 12 && PlayerPrefs.GetInt("badge_upgrade") <= 0 && shopLevel < 12)
+				if (levelsUnlocked >= 12 && PlayerPrefs.GetInt("badge_upgrade") <= 0 && shopLevel < 12)
 				{
 					if (PlayerPrefs.GetInt("Cash") >= ShopManager.instance.shopData[ShopManager.instance.shopLevel + 1].cost)
 					{
@@ -677,23 +677,23 @@ public class WinPanel : MonoBehaviour
 				}
 
 				// Get Pets
-				if (PlayerPrefs.GetInt("badge_pets") <= 0 && tempLevel >= 5 && allowed && level != 13 && level != 25 && level != 26)
+				if (PlayerPrefs.GetInt("badge_pets") <= 0 && levelsUnlocked >= 5 && allowed && level != 13 && level != 25 && level != 26)
 				{
 					int dCost = ShopManager.instance.getPetCost("dog");
 					int bCost = ShopManager.instance.getPetCost("bird");
 					int cCost = ShopManager.instance.getPetCost("cat");
 
 					int which = 0;
-					int temp = dCost;
+					int cheapestCost = dCost;
 
-					if (tempLevel >= 13 && bCost < temp)
+					if (levelsUnlocked >= 13 && bCost < cheapestCost)
 					{
-						temp = bCost;
+						cheapestCost = bCost;
 						which = 1;
 					}
-					if (tempLevel >= 25 && cCost < temp)
+					if (levelsUnlocked >= 25 && cCost < cheapestCost)
 					{
-						temp = cCost;
+						cheapestCost = cCost;
 						which = 2;
 					}
 						
@@ -704,7 +704,7 @@ public class WinPanel : MonoBehaviour
 
 					print("THE CHEAPEST PET IS PET TYPE : " + which + " (0 is dog // 1 is bird // 2 is cat)");
 
-					if (PlayerPrefs.GetInt("Cash") >= temp)
+					if (PlayerPrefs.GetInt("Cash") >= cheapestCost)
 					{
 						petsTime = true;
 						PlayerPrefs.SetInt("badge_pets", badgeCoolDown);
@@ -715,14 +715,14 @@ public class WinPanel : MonoBehaviour
 
 			// Playthough Badges
 			// If at lv 26 ands above, we let people go to advice
-			if (PlayerPrefs.GetInt("badge_advice") <= 0 && tempLevel >= 26)
+			if (PlayerPrefs.GetInt("badge_advice") <= 0 && levelsUnlocked >= 26)
 			{
 				adviceTime = true;
 				PlayerPrefs.SetInt("badge_advice", badgeCoolDown);
 				return;
 			}
 				
-			if (PlayerPrefs.GetInt("badge_bonus") <= 0 && newRecord && tempStars > 1)
+			if (PlayerPrefs.GetInt("badge_bonus") <= 0 && newRecord && earnedStars > 1)
 			{
 				bonusTime = true;
 				PlayerPrefs.SetInt("badge_bonus", badgeCoolDown);
@@ -778,11 +778,11 @@ public class WinPanel : MonoBehaviour
 		}
 		if (i == 1) // Check clientFinder Badge...
 		{
-			int temp = ShopManager.instance.getPetCost("dog");
+			int dCost = ShopManager.instance.getPetCost("dog");
 			int bCost = ShopManager.instance.getPetCost("bird");
 			int cCost = ShopManager.instance.getPetCost("cat");
 
-			int pCost = temp;
+			int pCost = dCost;
 			string petSelect = "dog";
 			int unlock = PlayerPrefs.GetInt("levelsUnlocked");
 
@@ -913,13 +913,13 @@ public class WinPanel : MonoBehaviour
 
 			yield return new WaitForSeconds(0.2f);
 
-			int tempCash = finalCash;
+			int oldCash = finalCash;
 			// finalCash / 2 is integer division, so Mathf.Ceil has no effect. For example, 75
 			// gives a bonus of 37.
 			float bonus = Mathf.Ceil(finalCash / 2);
 			finalCash += (int)bonus;
 
-			print("Originally was " + tempCash + " and Final Cash after double is " + finalCash + ".... we added " + bonus);
+			print("Originally was " + oldCash + " and Final Cash after double is " + finalCash + ".... we added " + bonus);
 
 			float t = 0;
 			totalCash.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
@@ -928,7 +928,7 @@ public class WinPanel : MonoBehaviour
 			while (t < 1)
 			{
 				t += Time.deltaTime * 4;
-				totalCash.text = "$" + (int)Mathf.Lerp(tempCash, finalCash, t);
+				totalCash.text = "$" + (int)Mathf.Lerp(oldCash, finalCash, t);
 				yield return null;
 
 				if (SoundMaster.me)
@@ -937,7 +937,7 @@ public class WinPanel : MonoBehaviour
 				}
 			}
 
-			int extraCash = finalCash - tempCash;
+			int extraCash = finalCash - oldCash;
 
 			if (SoundMaster.me)
 			{
@@ -1019,7 +1019,7 @@ public class WinPanel : MonoBehaviour
 
 			yield return new WaitForSeconds(0.1f);
 
-			int tempCash = finalCash;
+			int bonus = finalCash;
 
 			float t = 0;
 			totalCash.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
@@ -1030,7 +1030,7 @@ public class WinPanel : MonoBehaviour
 				SoundMaster.me.PlaySound(38);
 			}
 
-			StartCoroutine(_CoinEffect(tempCash, "double"));
+			StartCoroutine(_CoinEffect(bonus, "double"));
 
 			Analytix.DoubleCash(level);
 		}
@@ -1053,11 +1053,11 @@ public class WinPanel : MonoBehaviour
 
 		// finalCash * 2 is added on top of finalCash, so the displayed total ends at three times
 		// the payout.
-		int tempCash = finalCash * 2;
+		int bonus = finalCash * 2;
 		totalCash.transform.localScale = new Vector3(1.6f, 1.6f, 1.6f);
 		totalCash.color = Color.green;
 
-		StartCoroutine(_CoinEffect(tempCash, "triple"));
+		StartCoroutine(_CoinEffect(bonus, "triple"));
 
 		if (SoundMaster.me)
 		{
@@ -1166,7 +1166,7 @@ public class WinPanel : MonoBehaviour
 
 	IEnumerator _BonusCash(int extraAmount)
 	{
-		int tempCash = finalCash;
+		int oldCash = finalCash;
 		finalCash += extraAmount;
 		CalculateBonus();
 
@@ -1180,7 +1180,7 @@ public class WinPanel : MonoBehaviour
 		while (t < 1)
 		{
 			t += Time.deltaTime * 4;
-			totalCash.text = "$" + (int)Mathf.Lerp(tempCash, finalCash, t);
+			totalCash.text = "$" + (int)Mathf.Lerp(oldCash, finalCash, t);
 			yield return null;
 
 			if (SoundMaster.me)
@@ -1190,7 +1190,7 @@ public class WinPanel : MonoBehaviour
 			}
 		}
 
-		int extraCash = finalCash - tempCash;
+		int extraCash = finalCash - oldCash;
 
 		PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + extraCash);
 	}
