@@ -402,8 +402,7 @@ public class WinPanel : MonoBehaviour
 		}
 		if (adviceTime)
 		{
-			int whichConversation = UnityEngine.Random.Range(0, advice.Length);
-			adviceUI.text = advice[whichConversation];
+			adviceUI.text = advice[UnityEngine.Random.Range(0, advice.Length)];
 
 			adviceBadge.SetActive(true);
 		}
@@ -1226,8 +1225,7 @@ public class WinPanel : MonoBehaviour
 			SoundMaster.me.SwitchTracks();
 
 			// Take one petrol off...
-			int temp = PlayerPrefs.GetInt("Petrol") - 1;
-			PlayerPrefs.SetInt("Petrol", temp);
+			PlayerPrefs.SetInt("Petrol", PlayerPrefs.GetInt("Petrol") - 1);
 
 			SceneManager.LoadScene(nextLevel);
 		}
