@@ -45,7 +45,7 @@ public class StoryManager : MonoBehaviour
 	int quoteLength;
 	int pictureIndex;
 	int quoteTrigger;
-	string str;
+	string typedText;
 	int myDex;
 	/// <summary>
 	/// Each entry is (first quote index in story, quote count, unused); the entry's position equals
@@ -487,7 +487,7 @@ public class StoryManager : MonoBehaviour
     }
 
 
-    IEnumerator AssetLoad (string scene)
+    IEnumerator AssetLoad (string bundleName)
     {
         voIndex = 0;
 
@@ -497,7 +497,7 @@ public class StoryManager : MonoBehaviour
 
         // The bundle is read from inside the APK with a jar:file URL, so this path only works on
         // Android builds.
-        WWW www = WWW.LoadFromCacheOrDownload("jar:file://" + Application.dataPath + "!/assets/Android/" + scene, 0);
+        WWW www = WWW.LoadFromCacheOrDownload("jar:file://" + Application.dataPath + "!/assets/Android/" + bundleName, 0);
 
         yield return www;
 
@@ -507,7 +507,7 @@ public class StoryManager : MonoBehaviour
         yield return null;
 
 
-        int c = 0;
+        int clipIndex = 0;
 
         names = asset.GetAllAssetNames();
 
@@ -522,9 +522,9 @@ public class StoryManager : MonoBehaviour
             // GetAllAssetNames returns them, so that order must match the quote order.
             if (name.Substring(name.Length - 3) == "mp3")
             {
-                vo[c] = (AudioClip)asset.LoadAsset(name);
+                vo[clipIndex] = (AudioClip)asset.LoadAsset(name);
 
-                c++;
+                clipIndex++;
             }
         }
 
@@ -908,7 +908,7 @@ public class StoryManager : MonoBehaviour
 			txting = true;
 
 			int i = 0;
-			str = string.Empty;
+			typedText = string.Empty;
 
 
             tapToContinue.enabled = false;
@@ -920,8 +920,8 @@ public class StoryManager : MonoBehaviour
 
 			while (i < strComplete.Length && txting)
 			{
-				str += strComplete[i++];
-				textbox.text = str;
+				typedText += strComplete[i++];
+				textbox.text = typedText;
 
 				yield return null;
 			}
@@ -1125,7 +1125,7 @@ public class StoryManager : MonoBehaviour
 	{
         yield return new WaitForSeconds(3.3f);
 
-        float tempVol = audia.volume;
+        float startVolume = audia.volume;
 
         if (SoundMaster.me)
         {
@@ -1141,7 +1141,7 @@ public class StoryManager : MonoBehaviour
 
         audia.Stop();
 
-        audia.volume = tempVol;
+        audia.volume = startVolume;
 	}
 
 
