@@ -175,21 +175,21 @@ if (SoundMaster.me)
 
     // Only the items not yet bought are candidates. foodCount counts the bought ones, so the saved
     // count below becomes the number owned after this gift.
-    ShopManager.Item[] theItem = ShopManager.instance.foodItems.dogItems;
+    ShopManager.Item[] items = ShopManager.instance.foodItems.dogItems;
     
     switch (whatFood)
     {
         case "dogFood":
-            theItem = ShopManager.instance.foodItems.dogItems;
+            items = ShopManager.instance.foodItems.dogItems;
             break;
         case "birdFood":
-            theItem = ShopManager.instance.foodItems.birdItems;
+            items = ShopManager.instance.foodItems.birdItems;
             break;
         case "catFood":
-            theItem = ShopManager.instance.foodItems.catItems;
+            items = ShopManager.instance.foodItems.catItems;
             break;
         default:
-            theItem = ShopManager.instance.foodItems.dogItems;
+            items = ShopManager.instance.foodItems.dogItems;
             break;
     }
 
@@ -198,9 +198,9 @@ if (SoundMaster.me)
 
     List<int> foods = new List<int>();
     int foodCount = 0;
-    for (int a = 0; a < theItem.Length; a++)
+    for (int a = 0; a < items.Length; a++)
     {
-        if (!theItem[a].bought)
+        if (!items[a].bought)
         {
             foods.Add(a);
         }
@@ -220,7 +220,7 @@ if (SoundMaster.me)
     else
         yield break;
 
-    string daName = theItem[giftNum].alias;
+    string itemAlias = items[giftNum].alias;
     waiting = true;
     // Suspends until other code clears waiting, so the purchase and count are recorded only after
     // the popup is dismissed.
@@ -228,7 +228,7 @@ if (SoundMaster.me)
         yield return null;
 
     PlayerPrefs.SetInt(whatFood + "Count", foodCount + 1);
-    ShopManager.instance.RemoteGiftPurchase(daName, whatFood, giftNum);
+    ShopManager.instance.RemoteGiftPurchase(itemAlias, whatFood, giftNum);
 
 }
 
@@ -649,14 +649,14 @@ if (!giftReady)
         if (food.giftReady && !quickLock)
         {
             food.UseUpGift();
-            int n = 1;
+            int foodTypeCount = 1;
 
-            int y = PlayerPrefs.GetInt("levelsUnlocked");
+            int levelsUnlocked = PlayerPrefs.GetInt("levelsUnlocked");
 
-            if (y > 14)
-                n = 2;
-            if (y > 26)
-                n = 3;
+            if (levelsUnlocked > 14)
+                foodTypeCount = 2;
+            if (levelsUnlocked > 26)
+                foodTypeCount = 3;
 
 
 
@@ -664,9 +664,9 @@ if (!giftReady)
             // A higher level widens the food pool: levels 0–14 give dog only, 15–26 add bird, and
             // 27 or more add cat. A food type at 12 or more falls through to the next, in the
             // order dog, bird, cat, then dog and bird again.
-            int ranger = UnityEngine.Random.Range(0, n);
+            int foodType = UnityEngine.Random.Range(0, foodTypeCount);
 
-            if (ranger == 0)
+            if (foodType == 0)
             {
                 if (ShopManager.instance.getMeatCount < 12)
                 {
@@ -674,10 +674,10 @@ if (!giftReady)
                 }
                 else
                 {
-                    ranger++;
+                    foodType++;
                 }
             }
-            if (ranger == 1)
+            if (foodType == 1)
 
             {
                 if (ShopManager.instance.getVegeCount < 12)
@@ -686,10 +686,10 @@ if (!giftReady)
                 }
                 else
                 {
-                    ranger++;
+                    foodType++;
                 }
             }
-            if (ranger == 2)
+            if (foodType == 2)
 
             {
                 if (ShopManager.instance.getFishCount < 12)
