@@ -903,10 +903,10 @@ print("INCOME is "+income);
         int perCoin = income / 20;
         print("Per coin is " + perCoin);
 
-        int randy = 0;
+        int coinCount = 0;
         float interval = 0;
         float riseSpeed = 0;
-        UI2DSprite[]  tempGroup = coinGroup1;
+        UI2DSprite[]  coinGroup = coinGroup1;
 
         capitalRaised = 0;
 
@@ -925,16 +925,16 @@ for (  int stack = 0; stack < 4;stack ++    )
     {
 
         case 0:
-            tempGroup = coinGroup1;
+            coinGroup = coinGroup1;
             break;
         case 1:
-            tempGroup = coinGroup2;
+            coinGroup = coinGroup2;
             break;
         case 2:
-            tempGroup = coinGroup3;
+            coinGroup = coinGroup3;
             break;
         case 3:
-            tempGroup = coinGroup4;
+            coinGroup = coinGroup4;
             break;
 
     }
@@ -942,41 +942,41 @@ for (  int stack = 0; stack < 4;stack ++    )
 
     // Between 3 and 20 coins per stack, since the upper bound of the int Range is exclusive. Each
     // coin group array needs at least 20 sprites.
-    randy = UnityEngine.Random.Range(3, 21);
-    // Each coin's delay grows by interval, so the stack slows down. For example, with randy = 10,
+    coinCount = UnityEngine.Random.Range(3, 21);
+    // Each coin's delay grows by interval, so the stack slows down. For example, with coinCount = 10,
     // the delays are 0.1, 0.14, 0.18 seconds and so on, totalling 2.8 seconds.
-    interval = 0.4f / randy;
+    interval = 0.4f / coinCount;
     riseSpeed = 0.1f;
 
     switch (stack)
     {
         case 0:
-            round1 = randy;
+            round1 = coinCount;
             break;
         case 1:
-            round2 = randy;
+            round2 = coinCount;
             break;
         case 2:
-            round3 = randy;
+            round3 = coinCount;
             break;
         case 3:
-            round4 = randy;
+            round4 = coinCount;
             break;
 
     }
 
-    for (int n = 0; n < randy; n++)
+    for (int n = 0; n < coinCount; n++)
     {
 
-        tempGroup[n].color = Color.white;
-        tempGroup[n].GetComponent<TweenScale>().PlayForward();
+        coinGroup[n].color = Color.white;
+        coinGroup[n].GetComponent<TweenScale>().PlayForward();
 
         capitalRaised += perCoin;
         capitalLabel.text = "$" + capitalRaised;
 
         MenuSound.instance.PlayCapital(pitch);
 
-         if (n == randy - 1)
+         if (n == coinCount - 1)
          MenuSound.instance.PlayCaching();
 
 
@@ -1040,7 +1040,7 @@ PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + capitalRaised);
         capitalPanel.transform.Find("MrWhite").GetComponent<Collider>().enabled = true;
         capitalPanel.GetComponent<TweenAlpha>().ResetToBeginning();
 
-        UI2DSprite[] holder = null;
+        UI2DSprite[] coinGroup = null;
 
         for (int n = 0; n < 4; n++)
         {
@@ -1049,25 +1049,25 @@ PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + capitalRaised);
             {
 
                 case 0:
-                    holder = coinGroup1;
+                    coinGroup = coinGroup1;
                     break;
                 case 1:
-                    holder = coinGroup2;
+                    coinGroup = coinGroup2;
                     break;
                 case 2:
-                    holder = coinGroup3;
+                    coinGroup = coinGroup3;
                     break;
                 case 3:
-                    holder = coinGroup4;
+                    coinGroup = coinGroup4;
                     break;
 
             }
-            for (int l = 0; l < holder.Length; l++)
+            for (int l = 0; l < coinGroup.Length; l++)
             {
                 // Returns every coin to its dim, unscaled state so the next raise starts from
                 // empty stacks.
-                holder[l].color = new Color(0.2f, 0.2f, 0.2f);
-                holder[l].GetComponent<TweenScale>().ResetToBeginning();
+                coinGroup[l].color = new Color(0.2f, 0.2f, 0.2f);
+                coinGroup[l].GetComponent<TweenScale>().ResetToBeginning();
 
             }
 
