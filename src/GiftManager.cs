@@ -805,9 +805,9 @@ print("STARTING TWOX TIMER");
 
             // TwoXStamp is read with FromBinary, matching however AdMaster.TimeStamp wrote it. A
             // missing or non-numeric key makes Convert.ToInt64 throw.
-            long temp = Convert.ToInt64(PlayerPrefs.GetString("TwoXStamp"));
+            long binaryDate = Convert.ToInt64(PlayerPrefs.GetString("TwoXStamp"));
 
-    DateTime activationTime = DateTime.FromBinary(temp);
+    DateTime activationTime = DateTime.FromBinary(binaryDate);
 
     DateTime deadline = activationTime.AddHours(twoXdurationHrs);
 
@@ -825,7 +825,7 @@ print("STARTING TWOX TIMER");
      else
      {
         shopLightning.SetActive(true);
-      StringBuilder zeTime = new StringBuilder();
+      StringBuilder timeText = new StringBuilder();
 
 
         // Refreshes once a second until the deadline. The label shows only minutes and seconds,
@@ -834,15 +834,15 @@ print("STARTING TWOX TIMER");
       {
             currentTime = DateTime.Now;
                     timeLeft = deadline.Subtract(currentTime);
-          zeTime.Length = 0; // Clear.
+          timeText.Length = 0; // Clear.
 
-          zeTime.Append(timeLeft.Minutes.ToString("00"));
+          timeText.Append(timeLeft.Minutes.ToString("00"));
 
-          zeTime.Append(":");
+          timeText.Append(":");
 
-          zeTime.Append(timeLeft.Seconds.ToString("00"));
+          timeText.Append(timeLeft.Seconds.ToString("00"));
 
-                    twoXTimer.text = zeTime.ToString();
+                    twoXTimer.text = timeText.ToString();
 
                     yield return new WaitForSeconds(1f);
 
