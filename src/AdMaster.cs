@@ -42,7 +42,7 @@ public class AdMaster : MonoBehaviour {
 	
 	bool receivedPetrol;
 	
-	int p, maxP;	// petrolCounter
+	int petrol, maxPetrol;	// petrolCounter
 	
 	bool flashYellow;
 	
@@ -68,11 +68,11 @@ public class AdMaster : MonoBehaviour {
 		}
 	}
 	
-	public int petrolCount { get { return p; } }
+	public int petrolCount { get { return petrol; } }
 	
 	
 	public bool HasMaxPetrol {
-		get { return p >= maxP; }
+		get { return petrol >= maxPetrol; }
 	}
 	
 	
@@ -81,8 +81,8 @@ public class AdMaster : MonoBehaviour {
 	
 	public double SecondsToNextPetrol { get { return secondsToNextPetrol; } }
 	public double SecondsToFullPetrol {
-		// With maxP 5, p 2, 600 s left and 30 minutes per petrol: 600 + 2×1800 = 4200 s.
-		get { return secondsToNextPetrol + (maxP - p - 1) * (MinutesToRecover*60);
+		// With maxPetrol 5, petrol 2, 600 s left and 30 minutes per petrol: 600 + 2×1800 = 4200 s.
+		get { return secondsToNextPetrol + (maxPetrol - petrol - 1) * (MinutesToRecover*60);
 		}
 	}
 	
@@ -113,13 +113,13 @@ public class AdMaster : MonoBehaviour {
 
 	void InitPetrol () {
 	
-		// If a key is missing, GetInt returns 0. With maxP 0, HasMaxPetrol is true and no recovery
+		// If a key is missing, GetInt returns 0. With maxPetrol 0, HasMaxPetrol is true and no recovery
 		// runs.
-		p = PlayerPrefs.GetInt ("Petrol");
-		maxP = PlayerPrefs.GetInt ("MaxPetrol");
+		petrol = PlayerPrefs.GetInt ("Petrol");
+		maxPetrol = PlayerPrefs.GetInt ("MaxPetrol");
 		
-		petrolUI.text = p + "/" + maxP;
-		petrolUI2.text = p + "/" + maxP;
+		petrolUI.text = petrol + "/" + maxPetrol;
+		petrolUI2.text = petrol + "/" + maxPetrol;
 		
 		
 		// With no saved start, the recovery clock begins now.
@@ -133,7 +133,7 @@ public class AdMaster : MonoBehaviour {
 	
 	public bool PetrolCheck	(Vector3 pos){	//Check for Gameplay use...
 	
-		if(p > 0){
+		if(petrol > 0){
 		
 			// Only leaving a full tank restarts the clock. Below max, the running countdown
 			// continues.
@@ -143,14 +143,14 @@ public class AdMaster : MonoBehaviour {
 				resetSecondsToNextPetrol();
 			}
 
-			// The decrement comes after the full-tank check, because HasMaxPetrol reads p.
-			p -= 1;
+			// The decrement comes after the full-tank check, because HasMaxPetrol reads petrol.
+			petrol -= 1;
 		
 			PouncePetrolHUD();
 			savePlayerPrefs();
 			
 			
-			petrolUI.text =""+p + "/" + maxP;
+			petrolUI.text =""+petrol + "/" + maxPetrol;
 			MenuSound.instance.UsePetrol();
 			
 			StartCoroutine(DisplayJerry(pos));
@@ -207,9 +207,9 @@ public class AdMaster : MonoBehaviour {
 		receivedPetrol = false;
 		
 		
-		if(p > 0){
+		if(petrol > 0){
 			
-			if (p == maxP) {
+			if (petrol == maxPetrol) {
 				lowFuelDisplay.SetActive (false);
 				petrolButton.SetActive(false);
 			} else {
@@ -217,7 +217,7 @@ public class AdMaster : MonoBehaviour {
 				petrolButton.SetActive(true);
 			}
 			
-		} else if( p == 0) {
+		} else if( petrol == 0) {
 			MenuSound.instance.NoPetrol();
 			StartCoroutine ("FlashYellowPetrol");
 		}
@@ -282,11 +282,11 @@ public class AdMaster : MonoBehaviour {
 		
 		yield return new WaitForSeconds (0.5f);
 		
-		// The saved value is full before the animation runs. p keeps its old value until the end
+		// The saved value is full before the animation runs. petrol keeps its old value until the end
 		// so the Lerp below has a start point.
-		PlayerPrefs.SetInt ("Petrol", maxP);
+		PlayerPrefs.SetInt ("Petrol", maxPetrol);
 		
-		int val = p;
+		int shownPetrol = petrol;
 		
 		float t = 0;
 		while (t < 1) {
@@ -297,9 +297,9 @@ public class AdMaster : MonoBehaviour {
 			
 			MenuSound.instance.PetrolFill( Mathf.Lerp ( 0.8f, 1.2f, t));	//ASC values for pitch
 			
-			// With p 1, maxP 5 and t 0.5, this shows 3/5.
-			val = (int) Mathf.Lerp (p, maxP, t);
-			petrolUI2.text = val+"/"+maxP;
+			// With petrol 1, maxPetrol 5 and t 0.5, this shows 3/5.
+			shownPetrol = (int) Mathf.Lerp (petrol, maxPetrol, t);
+			petrolUI2.text = shownPetrol+"/"+maxPetrol;
 			
 			yield return null;
 		}
@@ -308,8 +308,8 @@ public class AdMaster : MonoBehaviour {
 		petrolButton.SetActive (false);
 		
 			MenuSound.instance.PetrolFull();
-			p = maxP;
-			petrolUI.text =p+"/"+maxP;
+			petrol = maxPetrol;
+			petrolUI.text =petrol+"/"+maxPetrol;
 		
 		
 	}
@@ -417,16 +417,16 @@ public class AdMaster : MonoBehaviour {
 		double minutesPassed = timePassed.TotalMinutes;
 		
 		// Each whole interval adds one petrol and the remainder carries over. With 30 minutes per
-		// petrol, 75 minutes elapsed, 2 of 5: p becomes 4 and 15 minutes are returned.
+		// petrol, 75 minutes elapsed, 2 of 5: petrol becomes 4 and 15 minutes are returned.
 		while(!HasMaxPetrol && minutesPassed >= MinutesToRecover) {
-			p++;
+			petrol++;
 			
 			minutesPassed -= MinutesToRecover;
 			recoveryStartTime = recoveryStartTime.AddMinutes(MinutesToRecover);
 		}
 		
-		petrolUI.text = p+"/"+maxP;
-		petrolUI2.text = p+"/"+maxP;
+		petrolUI.text = petrol+"/"+maxPetrol;
+		petrolUI2.text = petrol+"/"+maxPetrol;
 		
 		savePlayerPrefs();
 		if(HasMaxPetrol) return TimeSpan.Zero;
@@ -439,9 +439,9 @@ public class AdMaster : MonoBehaviour {
 	
 	public void GiveOnePetrol () {
 		if( ! HasMaxPetrol) {
-			p++;
-			petrolUI.text =p+"/"+maxP;
-			petrolUI2.text = p+"/"+maxP;
+			petrol++;
+			petrolUI.text =petrol+"/"+maxPetrol;
+			petrolUI2.text = petrol+"/"+maxPetrol;
 			
 			if(SoundMaster.me)
 				SoundMaster.me.PlaySound (11);
@@ -454,7 +454,7 @@ public class AdMaster : MonoBehaviour {
 	}
 	
 	void savePlayerPrefs () {
-		PlayerPrefs.SetInt("Petrol", p);
+		PlayerPrefs.SetInt("Petrol", petrol);
 		// The start time is stored as Ticks and must stay matched with the new DateTime(long)
 		// parse in InitPetrol.
 		PlayerPrefs.SetString( RECOVERY_TIME_SAVEKEY, recoveryStartTime.Ticks.ToString());
