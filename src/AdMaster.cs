@@ -337,22 +337,22 @@ public class AdMaster : MonoBehaviour {
 		spr.color = flashColor;
 		
 		// There are four flashes of 0.1 s on and 0.05 s off, about 0.6 s in total.
-		GameObject petrolRoot = spr.gameObject;
-		petrolRoot.SetActive(true);
+		GameObject highlight = spr.gameObject;
+		highlight.SetActive(true);
 		yield return new WaitForSeconds(0.1f);
-		petrolRoot.SetActive(false);
+		highlight.SetActive(false);
 		yield return new WaitForSeconds(0.05f);
-		petrolRoot.SetActive(true);
+		highlight.SetActive(true);
 		yield return new WaitForSeconds(0.1f);
-		petrolRoot.SetActive(false);
+		highlight.SetActive(false);
 		yield return new WaitForSeconds(0.05f);
-		petrolRoot.SetActive(true);
+		highlight.SetActive(true);
 		yield return new WaitForSeconds(0.1f);
-		petrolRoot.SetActive(false);
+		highlight.SetActive(false);
 		yield return new WaitForSeconds(0.05f);
-		petrolRoot.SetActive(true);
+		highlight.SetActive(true);
 		yield return new WaitForSeconds(0.1f);
-		petrolRoot.SetActive(false);
+		highlight.SetActive(false);
 	}
 	
 	
@@ -564,8 +564,8 @@ public class AdMaster : MonoBehaviour {
 		HUDPanel.SetTrigger("Hide");		//Hides petrol
 		
 		
-		foreach ( Collider tempDrag in dragColliders ) {
-			tempDrag.enabled = false;	//Disables shop item drag on ipad collider
+		foreach ( Collider dragCollider in dragColliders ) {
+			dragCollider.enabled = false;	//Disables shop item drag on ipad collider
 		}
 		
 		petrolCollider.enabled = false;
@@ -582,8 +582,8 @@ public class AdMaster : MonoBehaviour {
 	
 	
 	public void ToggleColliders (bool on) {
-		foreach ( Collider tempDrag in dragColliders ) {
-			tempDrag.enabled = on;	//Disables shop item drag on ipad collider
+		foreach ( Collider dragCollider in dragColliders ) {
+			dragCollider.enabled = on;	//Disables shop item drag on ipad collider
 		}
 	}
 	
@@ -605,8 +605,8 @@ public class AdMaster : MonoBehaviour {
 	
 	
 	public void ReEnableColliders (){
-		foreach ( Collider tempDrag in dragColliders ) {
-			tempDrag.enabled = true;	//re-Enables shop item drag on ipad collider
+		foreach ( Collider dragCollider in dragColliders ) {
+			dragCollider.enabled = true;	//re-Enables shop item drag on ipad collider
 		}
 	}
 	
