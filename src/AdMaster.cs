@@ -622,9 +622,9 @@ public class AdMaster : MonoBehaviour {
 	public void TimeStamp (string stampName) {
 		DateTime now = DateTime.Now;
 		print("Activation date is " + now);
-		long temp = now.ToBinary();
-		print ("LONG Binary date is "+temp);
-		PlayerPrefs.SetString(stampName, temp.ToString());
+		long binaryDate = now.ToBinary();
+		print ("LONG Binary date is "+binaryDate);
+		PlayerPrefs.SetString(stampName, binaryDate.ToString());
 	}
 	
 	public bool TimeCheck (string stampName, double durationHrs){
@@ -633,8 +633,8 @@ public class AdMaster : MonoBehaviour {
 		DateTime currentDate = DateTime.Now;
 		
 		// The stamp must already have been written by TimeStamp.
-		long temp = Convert.ToInt64(PlayerPrefs.GetString(stampName));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(PlayerPrefs.GetString(stampName));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		
 		
 		TimeSpan difference = currentDate.Subtract(oldDate);
@@ -667,8 +667,8 @@ public class AdMaster : MonoBehaviour {
 		
 		DateTime currentDate = DateTime.Now;
 		
-		long temp = Convert.ToInt64(PlayerPrefs.GetString("TripleTime"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		long binaryDate = Convert.ToInt64(PlayerPrefs.GetString("TripleTime"));
+		DateTime oldDate = DateTime.FromBinary(binaryDate);
 		
 		
 		TimeSpan difference = currentDate.Subtract(oldDate);
