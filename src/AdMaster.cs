@@ -705,8 +705,8 @@ public class AdMaster : MonoBehaviour {
 	
 	[Header("PetAd Stuff")]
 	public double petCoolDownMinutes = 0.5f;
-	const string petAdPrefs	= "petAd_LastUsed";
-	const string petToken	= "petAdToken";
+	const string petAdTimeKey	= "petAd_LastUsed";
+	const string petTokenKey	= "petAdToken";
 	
 	int petAdToken;
 
@@ -727,7 +727,7 @@ public class AdMaster : MonoBehaviour {
 	double secondsToNextPetAd;
 	
 	void InitPetAdTimer () {
-		petAdToken = PlayerPrefs.GetInt(petToken);
+		petAdToken = PlayerPrefs.GetInt(petTokenKey);
 		
 		// With a token stored, the cooldown is off and the clock is not read.
 		if (petAdToken > 0)
@@ -736,13 +736,13 @@ public class AdMaster : MonoBehaviour {
 		}
 		else
 		{
-			if(PlayerPrefs.HasKey( petAdPrefs ))
-				petRecoveryStartTime = new DateTime(long.Parse(PlayerPrefs.GetString(petAdPrefs)));
+			if(PlayerPrefs.HasKey( petAdTimeKey ))
+				petRecoveryStartTime = new DateTime(long.Parse(PlayerPrefs.GetString(petAdTimeKey)));
 			else
 				petRecoveryStartTime = DateTime.Now;
 			
 			
-			petAdToken = PlayerPrefs.GetInt(petToken);
+			petAdToken = PlayerPrefs.GetInt(petTokenKey);
 			
 			
 			secondsToNextPetAd = CalcPetAdRecovery().TotalSeconds;
@@ -936,9 +936,9 @@ public class AdMaster : MonoBehaviour {
 	
 	
 	void SavePetAdPrefs () {
-		PlayerPrefs.SetInt(petToken,	petAdToken);
+		PlayerPrefs.SetInt(petTokenKey,	petAdToken);
 		// This is Ticks format, parsed back by InitPetAdTimer.
-		PlayerPrefs.SetString(petAdPrefs, petRecoveryStartTime.Ticks.ToString());
+		PlayerPrefs.SetString(petAdTimeKey, petRecoveryStartTime.Ticks.ToString());
 		
 		try {
 			PlayerPrefs.Save();
