@@ -127,11 +127,11 @@ public class HP_Line_CS : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Unknown colour names leave parti3's start colour unchanged.
+	/// Unknown food names leave parti3's start colour unchanged.
 	/// </summary>
-	public void MunchColor (string color)
+	public void MunchColor (string food)
 	{
-		switch (color)
+		switch (food)
 		{
 			case "meat":
 				parti3.startColor = munchCol[0];
@@ -179,10 +179,10 @@ public class HP_Line_CS : MonoBehaviour
 				{
 					previousPosition = Input.mousePosition;
 					line.points2.Add(newPoint);
-					int lines = line.points2.Count;
+					int pointCount = line.points2.Count;
 					// The collider is enabled only once the line has two points, so a single tap
 					// never creates a selectable line.
-					if (lines == 2)
+					if (pointCount == 2)
 					{
 						line.collider = true;
 						parti1.Play();
@@ -195,7 +195,7 @@ public class HP_Line_CS : MonoBehaviour
 					parti1.transform.position = Camera.main.ScreenToWorldPoint(mousePos);
 					drew = true;
 					
-					if (lines >= maxPoints)
+					if (pointCount >= maxPoints)
 						canDraw = false;
 				}
 				else
@@ -267,14 +267,13 @@ public class HP_Line_CS : MonoBehaviour
 		while (progress < 1.0f)
 		{
 			progress += Time.deltaTime * 3.0f;
-			Color temp = Color.Lerp(Color.white,worldColor,progress);
-			line.SetColor(temp);
+			line.SetColor(Color.Lerp(Color.white,worldColor,progress));
 			line.Draw();
 			yield return null;
 		}
 	}
 	
-	IEnumerator QueDeleteLine (VectorLine daline)
+	IEnumerator QueDeleteLine (VectorLine lineToDelete)
 	{
 		//Enough delete count
 		if (deleteCount > 0)
@@ -288,9 +287,9 @@ public class HP_Line_CS : MonoBehaviour
 			
 			playerUsedDelete = true;
 			deleteCount--;
-			daline.collider = false;
-			daline.lineWidth *= 1.4f;
-			daline.Draw();
+			lineToDelete.collider = false;
+			lineToDelete.lineWidth *= 1.4f;
+			lineToDelete.Draw();
 			StartCoroutine("ShowBGRed");
 			PlayDynamic(1,Random.Range(0.8f,1.2f));
 			
@@ -298,21 +297,21 @@ public class HP_Line_CS : MonoBehaviour
 			// charge just used; it blinks three times and ends enabled.
 			for (int i = 0; i < 3; i++)
 			{
-				daline.SetColor(Color.white);
+				lineToDelete.SetColor(Color.white);
 				deleteDark[deleteCount].enabled = true;
 				yield return new WaitForSeconds(0.05f);
-				daline.SetColor(Color.red);
+				lineToDelete.SetColor(Color.red);
 				deleteDark[deleteCount].enabled = false;
 				yield return new WaitForSeconds(0.05f);
 			}
 			
 			deleteDark[deleteCount].enabled = true;
-			daline.SetColor(Color.white);
+			lineToDelete.SetColor(Color.white);
 			// Waits one frame after the final white flash before clearing the points, so the flash
 			// is drawn at least once.
 			yield return null;
-			daline.points2.Clear();
-			daline.Draw();
+			lineToDelete.points2.Clear();
+			lineToDelete.Draw();
 		}
 		
 		//Not enough count
@@ -321,10 +320,10 @@ public class HP_Line_CS : MonoBehaviour
 			// With no charges left the line is only flashed red and widened, then restored to its
 			// drawn width and world colour on the second pass, also when flashes overlap; nothing is
 			// deleted.
-			float tempSize = useLineWidth;
-			daline.SetColor(Color.red);
-			daline.lineWidth *= 1.2f;
-			daline.Draw();
+			float drawnWidth = useLineWidth;
+			lineToDelete.SetColor(Color.red);
+			lineToDelete.lineWidth *= 1.2f;
+			lineToDelete.Draw();
 			if (SoundMaster.me)
 				SoundMaster.me.PlaySound(35);
 			StartCoroutine("ShowBGRed");
@@ -333,9 +332,9 @@ public class HP_Line_CS : MonoBehaviour
 			{
 				if (i == 1)
 				{
-					daline.SetColor(worldColor);
-					daline.lineWidth = tempSize;
-					daline.Draw();
+					lineToDelete.SetColor(worldColor);
+					lineToDelete.lineWidth = drawnWidth;
+					lineToDelete.Draw();
 				}
 				
 				bgRed.enabled = true;
@@ -439,10 +438,10 @@ public class HP_Line_CS : MonoBehaviour
 		}
 			
 		// The loop stops before progress reaches 1, so the right screen edge is added explicitly.
-		Vector2 screenPos2 = new Vector2(Screen.width,lineYPos);
+		Vector2 lastScreenPos = new Vector2(Screen.width,lineYPos);
 		if (useChalk)
-		parti1.transform.position = Camera.main.ScreenToWorldPoint(screenPos2);
-		tut_line.points2.Add(screenPos2);
+		parti1.transform.position = Camera.main.ScreenToWorldPoint(lastScreenPos);
+		tut_line.points2.Add(lastScreenPos);
 		tut_line.Draw();
 		StartCoroutine("LerpLine",tut_line);
 		
@@ -549,9 +548,9 @@ public class HP_Line_CS : MonoBehaviour
 	
 	void HideLineTutorial ()
 	{
-		Transform obj = GameObject.Find("Tutorial").transform;
-		obj.Find("Tick").gameObject.SetActive(true);
-		obj.Find("Arrow").gameObject.SetActive(false);
+		Transform tutorialRoot = GameObject.Find("Tutorial").transform;
+		tutorialRoot.Find("Tick").gameObject.SetActive(true);
+		tutorialRoot.Find("Arrow").gameObject.SetActive(false);
 	}
 	
 	//SFX
@@ -569,8 +568,7 @@ public class HP_Line_CS : MonoBehaviour
 
 	private Vector3 GetMousePos()
 	{
-		Vector3 mp = Input.mousePosition;
-		return mp;
+		return Input.mousePosition;
 	}
 	
 	//Hovering
