@@ -61,7 +61,7 @@ public class HP_Line_CS_TEST : MonoBehaviour
 	private bool drew;
 	private bool firstTap;
 	private float lastTap;
-	private GameObject tempItems;
+	private GameObject tutorialArrow;
 	private bool tutorial;
 
 	void Awake()
@@ -177,10 +177,10 @@ public class HP_Line_CS_TEST : MonoBehaviour
 
 							line.points2.Add (newPoint);
 
-							int test = line.points2.Count;
+							int pointCount = line.points2.Count;
 							// The collider turns on at the second point, so a line with a single
 							// point can never be hit by Selected.
-							if (test == 2) {
+							if (pointCount == 2) {
 								line.collider = true;
 								parti1.Play ();
 							}
@@ -195,7 +195,7 @@ public class HP_Line_CS_TEST : MonoBehaviour
 
 							// Once the limit is reached canDraw stays false until CreateNewLine
 							// builds a fresh line. Reusing an unused line does not reset it.
-							if (test >= maxPoints) {
+							if (pointCount >= maxPoints) {
 								canDraw = false;
 							}
 					}	else {chalk.volume = 0;}
@@ -257,8 +257,7 @@ private bool gameOver;
 		while (t < 1) 
 		{
 			t += Time.deltaTime * 3f;
-			Color temp = Color.Lerp(Color.white, worldColor, t);
-			line.SetColor(temp);
+			line.SetColor(Color.Lerp(Color.white, worldColor, t));
 			line.Draw ();
 			yield return null;
 		}
@@ -270,7 +269,7 @@ private bool gameOver;
 	/// clears the points. With none left, it flashes the line red and restores its width and the
 	/// world colour.
 	/// </summary>
-	IEnumerator QueDeleteLine (VectorLine daline)
+	IEnumerator QueDeleteLine (VectorLine lineToDelete)
 	{
 		if (deleteCount > 0)
 		{
@@ -282,11 +281,11 @@ private bool gameOver;
 			//Logistics, one delete used. Darken the bin based on deleteCount which references deleteDark[] which references HUDbin.
 			deleteCount -= 1;
 			//"You are doomed, no mans land now",  remove collider from line.
-			daline.collider = false;
+			lineToDelete.collider = false;
 			
 			//This is a polish feature, so you can see the player about to delete a line....
-			daline.lineWidth *= 1.4f;
-			daline.Draw ();
+			lineToDelete.lineWidth *= 1.4f;
+			lineToDelete.Draw ();
 
 			//Start the X Mark Overlay on the screen as well.
 			StartCoroutine ("ShowBGRed");
@@ -295,27 +294,27 @@ private bool gameOver;
 			PlayDynamic(1, UnityEngine.Random.Range(0.8f,1.2f));
 			for (int i = 0; i < 3; i++)		//Flashes the line 3 times before deletion
 			{
-				daline.SetColor(Color.white);
+				lineToDelete.SetColor(Color.white);
 				deleteDark[deleteCount].enabled = true;
 				yield return new WaitForSeconds (0.05f);
-				daline.SetColor(Color.red);
+				lineToDelete.SetColor(Color.red);
 				deleteDark[deleteCount].enabled = false;
 				yield return new WaitForSeconds (0.05f);
 			}
 			deleteDark[deleteCount].enabled = true;
-			daline.SetColor(Color.white);
+			lineToDelete.SetColor(Color.white);
 			yield return null;
 			//Linebye
-			daline.points2.Clear ();
-			daline.Draw ();
+			lineToDelete.points2.Clear ();
+			lineToDelete.Draw ();
 
 		//No deletes left: flash the line red and the overlay as feedback, the line itself stays.
 		} else {
 			// The drawn width is restored on the second pass of the flash loop, also when flashes overlap.
-			float tempSize = useLineWidth;
-			daline.SetColor(Color.red);
-			daline.lineWidth *= 1.2f;
-			daline.Draw ();
+			float drawnWidth = useLineWidth;
+			lineToDelete.SetColor(Color.red);
+			lineToDelete.lineWidth *= 1.2f;
+			lineToDelete.Draw ();
 			if (SoundMaster.me){
 					SoundMaster.me.PlaySound(35); //Bzzzzt
 			}
@@ -325,9 +324,9 @@ private bool gameOver;
 			for (int i = 0; i < 2; i++) {
 				if (i == 1)
 				{
-					daline.SetColor(worldColor);
-					daline.lineWidth = tempSize;
-					daline.Draw ();
+					lineToDelete.SetColor(worldColor);
+					lineToDelete.lineWidth = drawnWidth;
+					lineToDelete.Draw ();
 				}
 				bgRed.enabled = true;
 				if (SoundMaster.me){
@@ -455,16 +454,16 @@ private bool gameOver;
 	}
 
 	/// <summary>
-	/// Assumes TutorialCanvas has a child named Arrow with a CanvasGroup. tempItems is set here and
+	/// Assumes TutorialCanvas has a child named Arrow with a CanvasGroup. tutorialArrow is set here and
 	/// later used by HideLineTutorial.
 	/// </summary>
 	IEnumerator ShowTutText()
 	{
-		tempItems = GameObject.Find("TutorialCanvas").transform.Find("Arrow").gameObject;
-		CanvasGroup canva = tempItems.GetComponent<CanvasGroup>();
+		tutorialArrow = GameObject.Find("TutorialCanvas").transform.Find("Arrow").gameObject;
+		CanvasGroup canva = tutorialArrow.GetComponent<CanvasGroup>();
 		yield return new WaitForSeconds(0.5f);
 		canva.alpha = 0;
-		tempItems.SetActive(true);
+		tutorialArrow.SetActive(true);
 		while (canva.alpha < 1)
 		{
 			canva.alpha += Time.deltaTime*2;
@@ -562,7 +561,7 @@ private bool gameOver;
 
 	IEnumerator HideLineTutorial()
 	{
-		CanvasGroup canva = tempItems.GetComponent<CanvasGroup>();
+		CanvasGroup canva = tutorialArrow.GetComponent<CanvasGroup>();
 		canva.alpha = 1;
 		GameObject.Find("TutorialCanvas").transform.Find("Tick").gameObject.SetActive(true);
 		while (canva.alpha > 0)
@@ -570,7 +569,7 @@ private bool gameOver;
 			canva.alpha -= Time.deltaTime*2;
 			yield return null;
 		}
-		tempItems.SetActive(false);
+		tutorialArrow.SetActive(false);
 	}
 
 
@@ -584,8 +583,7 @@ private bool gameOver;
 	
 	Vector3 GetMousePos()
 	{
-		Vector3 result = Input.mousePosition;
-		return result;
+		return Input.mousePosition;
 	}
 	public void HoverUI()
 	{
