@@ -22,11 +22,11 @@ public class LevelManager : MonoBehaviour {
 	public Animator wave;
 	public GameObject dynamicCloseButton;
 	private int counter;
-	private int a;
+	private int levelIndex;
 	private int i;
 	private int x;
 	public int world;
-	private int Score;
+	private int levelsUnlocked;
 	public bool flashingExit;
 	public GameObject islandFingerTut;
 	public GameObject arrowHUD;
@@ -41,8 +41,8 @@ public class LevelManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		i = 0;
-		// Score is stored but not read again here. LevelCheck reads the pref again on its own.
-		Score = PlayerPrefs.GetInt("levelsUnlocked");
+		// levelsUnlocked is stored but not read again here. LevelCheck reads the pref again on its own.
+		levelsUnlocked = PlayerPrefs.GetInt("levelsUnlocked");
 		// Delayed so the LevelSelectButton Awake and Start calls have run and n_stars and the
 		// locks are set first.
 		Invoke("LevelCheck", 0.1f);
@@ -98,11 +98,11 @@ public class LevelManager : MonoBehaviour {
 			// Each level that has at least one star counts as unlocked and adds 0 to 3 to the
 			// total.
 			int score = 0;
-		for (a=0;a<counter;a++)
+		for (levelIndex=0;levelIndex<counter;levelIndex++)
 		{
-			if (levels[a].dalock == true)
+			if (levels[levelIndex].dalock == true)
 			{
-				levels[a].dalock = false;
+				levels[levelIndex].dalock = false;
 			}
 		}
 		//Collector for leaderboard
@@ -270,8 +270,8 @@ public class LevelManager : MonoBehaviour {
 	{
 			// Both objects are destroyed before the reload so only one copy of each exists after
 			// it.
-			Destroy ((GameObject)GameObject.FindGameObjectWithTag ("SoundMaster"));
-			Destroy ((GameObject)GameObject.FindGameObjectWithTag ("Stomt")); // Destroy important GameObjets otherwise the same object will spawn again
+			Destroy (GameObject.FindGameObjectWithTag ("SoundMaster"));
+			Destroy (GameObject.FindGameObjectWithTag ("Stomt")); // Destroy important GameObjets otherwise the same object will spawn again
 			UnityEngine.SceneManagement.SceneManager.LoadScene ("_MainMenu");
 	}
 	
