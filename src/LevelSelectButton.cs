@@ -42,9 +42,9 @@ public class LevelSelectButton : MonoBehaviour {
    void CheckLock ()
     {
         Collider col = GetComponent<Collider>();
-		bool logic = !locked;
-		m_text.enabled = logic;
-        col.enabled = logic;
+		bool unlocked = !locked;
+		m_text.enabled = unlocked;
+        col.enabled = unlocked;
 		theLock.enabled = locked;
         if (cutscene != null)
         {
