@@ -153,7 +153,7 @@ public class SugarMaker : MonoBehaviour
                     yield return new WaitForSeconds(m_makeTime);
                     // Jitters the spawn point horizontally by up to 0.1 either way.
                     Vector3 randPosition = new Vector3(Random.Range(-0.1f,0.1f),0,0);
-                    GameObject sugar = Instantiate(m_sugar, spawnPos.position + randPosition, spawnPos.rotation) as GameObject;
+                    GameObject sugar = Instantiate(m_sugar, spawnPos.position + randPosition, spawnPos.rotation);
                     sugar.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, -0.1f));
                     StartCoroutine("LerpTheJuice");
                     
