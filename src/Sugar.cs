@@ -130,25 +130,25 @@ public class Sugar : MonoBehaviour
     void FoodDeath()
     {
         // All food shares one particle system. Unknown names fall back to red.
-        ParticleSystem food = HP_Line_CS.instance.parti3;
+        ParticleSystem munchParticles = HP_Line_CS.instance.parti3;
         switch (foodName)
         {
             case "meat":
-                food.startColor = Color.red;
+                munchParticles.startColor = Color.red;
                 break;
             case "grain":
-                food.startColor = Color.yellow;
+                munchParticles.startColor = Color.yellow;
                 break;
             case "fish":
-                food.startColor = Color.blue;
+                munchParticles.startColor = Color.blue;
                 break;
             default:
-                food.startColor = Color.red;
+                munchParticles.startColor = Color.red;
                 break;
         }
 
-        food.transform.position = transform.position;
-        food.Play();
+        munchParticles.transform.position = transform.position;
+        munchParticles.Play();
         if (SoundMaster.me) SoundMaster.me.PlaySound(41);
         transform.parent = null;
         transform.position = new Vector3(0, 1000f, 0);
