@@ -40,7 +40,7 @@ public class GameMenu : MonoBehaviour
 
 	public bool turboTutorial;
 
-	CanvasGroup canva;
+	CanvasGroup arrowGroup;
 
     public void Awake()
     {
@@ -155,10 +155,10 @@ public class GameMenu : MonoBehaviour
         // since it is not checked again.
         if (WinPanel.instance.gameOver)
         {
-            int petrol = PlayerPrefs.GetInt("Petrol");
-            petrol--;
-            PlayerPrefs.SetInt("Petrol", petrol);
-            petrolCount.text = "<color=red>" + petrol + "</color>" + "/" + PlayerPrefs.GetInt("MaxPetrol");
+            int petrolLeft = PlayerPrefs.GetInt("Petrol");
+            petrolLeft--;
+            PlayerPrefs.SetInt("Petrol", petrolLeft);
+            petrolCount.text = "<color=red>" + petrolLeft + "</color>" + "/" + PlayerPrefs.GetInt("MaxPetrol");
             this.petrol.SetActive(true);
         }
 			
@@ -221,12 +221,12 @@ public class GameMenu : MonoBehaviour
     /// </summary>
     IEnumerator _ShowLevel3Arrow()
     {
-        canva = specialsPanel.transform.Find("Arrow").GetComponent<CanvasGroup>();
-        canva.alpha = 0;
-        canva.gameObject.SetActive(true);
-        while (canva.alpha < 1)
+        arrowGroup = specialsPanel.transform.Find("Arrow").GetComponent<CanvasGroup>();
+        arrowGroup.alpha = 0;
+        arrowGroup.gameObject.SetActive(true);
+        while (arrowGroup.alpha < 1)
         {
-            canva.alpha += Time.deltaTime * 2;
+            arrowGroup.alpha += Time.deltaTime * 2;
             yield return null;
         }
     }
@@ -234,13 +234,13 @@ public class GameMenu : MonoBehaviour
 
     IEnumerator HideTutorialArrow() {
 
-        canva.alpha = 1;
-        while (canva.alpha > 0)
+        arrowGroup.alpha = 1;
+        while (arrowGroup.alpha > 0)
         {
-            canva.alpha -= Time.deltaTime * 2;
+            arrowGroup.alpha -= Time.deltaTime * 2;
             yield return null;
         }
-        canva.gameObject.SetActive(false);
+        arrowGroup.gameObject.SetActive(false);
 	}
 
     public void TurboSpeed()
