@@ -78,9 +78,9 @@ public class MenuSound : MonoBehaviour
         // these sources.
         petCorp.enabled = SoundMaster.bgmOn;
 
-        foreach (AudioSource es in allSFXSrc)
+        foreach (AudioSource source in allSFXSrc)
         {
-            es.enabled = SoundMaster.sfxOn;
+            source.enabled = SoundMaster.sfxOn;
         }
     }
 
@@ -135,24 +135,24 @@ public class MenuSound : MonoBehaviour
             ps.CloseUp();
         }
 
-        AudioClip clip = null;
-        // Any name other than dog, bird or cat leaves clip null, and clip.length then throws.
+        AudioClip petClip = null;
+        // Any name other than dog, bird or cat leaves petClip null, and petClip.length then throws.
         switch (pet)
         {
-            case "dog" : clip = dogSound[index]; break;
-            case "bird": clip = birdSound[index]; break;
-            case "cat": clip = catSound[index]; break;
+            case "dog" : petClip = dogSound[index]; break;
+            case "bird": petClip = birdSound[index]; break;
+            case "cat": petClip = catSound[index]; break;
         }
         lastIndex = index;
-        upgrader.clip = clip;
+        upgrader.clip = petClip;
         upgrader.Play();
         // The clip length is returned so the caller can time its close-up.
-        return clip.length;
+        return petClip.length;
     }
 
-     public void PlayCapital(float p)
+     public void PlayCapital(float pitch)
     {
-        dynamo.pitch = p; dynamo.PlayOneShot(clip[18], 0.5f);
+        dynamo.pitch = pitch; dynamo.PlayOneShot(clip[18], 0.5f);
     }
 
      public void PlayCaching()
