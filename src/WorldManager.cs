@@ -73,19 +73,19 @@ public class WorldManager : MonoBehaviour
 		if (playedAnim [index])
 			return;
         
-		bool t;
+		bool isCurrent;
 		for (int i = 0; i < 8; i++) {
 			if (i == index)
-				t = true;
+				isCurrent = true;
 			else
-				t = false;
+				isCurrent = false;
             
-			uiToggleScripts [i].value = t;
-			playedAnim [i] = t;
+			uiToggleScripts [i].value = isCurrent;
+			playedAnim [i] = isCurrent;
 			// Pages 0 and 7 have no construct animation, so worldConstruct entries at those slots
 			// are never touched.
 			if (i != 0 && i != 7)
-				worldConstruct [i].gameObject.SetActive (t);
+				worldConstruct [i].gameObject.SetActive (isCurrent);
 		}
         
 		// Every page except the home page lowers the pet shop music.
