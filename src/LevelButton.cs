@@ -10,7 +10,7 @@ public class LevelButton : MonoBehaviour {
 	/// Static, so every LevelButton shares one flag; while true no button can open the panel.
 	/// </summary>
 	public static bool pressed;
-	private AnimatedColor shipWigi;
+	private AnimatedColor shipTint;
 	public ExitButton exit;
 	public Collider col;
 	public Animator anim;
@@ -92,30 +92,30 @@ public class LevelButton : MonoBehaviour {
 	}
 
 	IEnumerator ShowShip () {
-		shipWigi = Ship.GetComponent<AnimatedColor>();
-		Color col = shipWigi.color;
-		col.a = 0;
-		shipWigi.color = col;
+		shipTint = Ship.GetComponent<AnimatedColor>();
+		Color color = shipTint.color;
+		color.a = 0;
+		shipTint.color = color;
 		Ship.SetActive(true);
 
 		// Alpha rises by deltaTime * 4, so the fade takes about 0.25 s; at 60 fps that is about 15
 		// frames of roughly 0.067 each.
-		while(col.a < 1) {
-			col.a += (Time.deltaTime) * 4;
-			shipWigi.color = col;
+		while(color.a < 1) {
+			color.a += (Time.deltaTime) * 4;
+			shipTint.color = color;
 			yield return null;
 		}
 	}
 	
 	IEnumerator HideShip () {
-		if((dontShowShip == false && shipWigi != null)) {
-			Color col = shipWigi.color;
-			col.a = 1;
-			shipWigi.color = col;
+		if((dontShowShip == false && shipTint != null)) {
+			Color color = shipTint.color;
+			color.a = 1;
+			shipTint.color = color;
 			
-			while(col.a > 0) {
-				col.a -= (Time.deltaTime) * 4;
-				shipWigi.color = col;
+			while(color.a > 0) {
+				color.a -= (Time.deltaTime) * 4;
+				shipTint.color = color;
 				yield return null;
 			}
 			
