@@ -39,9 +39,9 @@ using System.Collections.Generic;
             {
                 // A null shop list leaves the previous names in place.
                 dogNames = new List<string>();
-                foreach (ShopManager.Item ia in ShopManager.instance.foodItems.dogPet)
+                foreach (ShopManager.Item item in ShopManager.instance.foodItems.dogPet)
                 {
-                    if (ia.bought)
+                    if (item.bought)
                     {
                         dogNames.Add("dog_" + i.ToString("00"));
                     }
@@ -52,9 +52,9 @@ using System.Collections.Generic;
             {
                 birdNames = new List<string>();
                 i = 0;
-                foreach (ShopManager.Item ia in ShopManager.instance.foodItems.birdPet)
+                foreach (ShopManager.Item item in ShopManager.instance.foodItems.birdPet)
                 {
-                    if (ia.bought)
+                    if (item.bought)
                     {
                         birdNames.Add("bird_" + i.ToString("00"));
                     }
@@ -65,9 +65,9 @@ using System.Collections.Generic;
             {
                 catNames = new List<string>();
                 i = 0;
-                foreach (ShopManager.Item ia in ShopManager.instance.foodItems.catPet)
+                foreach (ShopManager.Item item in ShopManager.instance.foodItems.catPet)
                 {
-                    if (ia.bought)
+                    if (item.bought)
                     {
                         catNames.Add("cat_" + i.ToString("00"));
                     }
@@ -87,17 +87,17 @@ using System.Collections.Generic;
         /// </summary>
         public void Shuffle(string animal)
         {
-            int loadRandom;
+            int randomSlot;
 
             if (animal == "dog" || animal == "all")
             {
-                string tempMe;
+                string first;
                 for (int i = 0; i < dogNames.Count; i++)
                 {
-                    tempMe = dogNames[0];
-                    loadRandom = UnityEngine.Random.Range(0, dogNames.Count);
-                    dogNames[0] = dogNames[loadRandom];
-                    dogNames[loadRandom] = tempMe;
+                    first = dogNames[0];
+                    randomSlot = UnityEngine.Random.Range(0, dogNames.Count);
+                    dogNames[0] = dogNames[randomSlot];
+                    dogNames[randomSlot] = first;
                 }
                 dogIndex = 0;
             }
@@ -105,26 +105,26 @@ using System.Collections.Generic;
 
             if (animal == "bird" || animal == "all")
             {
-                string tempMe;
+                string first;
                 for (int i = 0; i < birdNames.Count; i++)
                 {
-                    tempMe = birdNames[0];
-                    loadRandom = UnityEngine.Random.Range(0, birdNames.Count);
-                    birdNames[0] = birdNames[loadRandom];
-                    birdNames[loadRandom] = tempMe;
+                    first = birdNames[0];
+                    randomSlot = UnityEngine.Random.Range(0, birdNames.Count);
+                    birdNames[0] = birdNames[randomSlot];
+                    birdNames[randomSlot] = first;
                 }
                 birdIndex = 0;
             }
 
             if (animal == "cat" || animal == "all")
             {
-                string tempMe;
+                string first;
                 for (int i = 0; i < catNames.Count; i++)
                 {
-                    tempMe = catNames[0];
-                    loadRandom = UnityEngine.Random.Range(0, catNames.Count);
-                    catNames[0] = catNames[loadRandom];
-                    catNames[loadRandom] = tempMe;
+                    first = catNames[0];
+                    randomSlot = UnityEngine.Random.Range(0, catNames.Count);
+                    catNames[0] = catNames[randomSlot];
+                    catNames[randomSlot] = first;
                 }
                 catIndex = 0;
             }
