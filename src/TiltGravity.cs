@@ -9,7 +9,7 @@ public class TiltGravity : MonoBehaviour
 {
     float hori;
     float verti;
-    bool on;
+    bool tilted;
 
     public GameObject leftGroup;
     public GameObject rightGroup;
@@ -26,7 +26,7 @@ public class TiltGravity : MonoBehaviour
     void Start()
     {
         defaultGravity = -9.81f;
-        on = false;
+        tilted = false;
         if (tutorial) Invoke("ShowTut", 1f);
     }
 
@@ -43,7 +43,7 @@ public class TiltGravity : MonoBehaviour
 
         if (hori > 0.4f)
         {
-            on = true;
+            tilted = true;
             // The horizontal pull is tilt times 9.81 toward the low side, and the vertical pull
             // shrinks with tilt. For example, a tilt of 0.5 gives (4.905, -4.905).
             Physics2D.gravity = new Vector2(hori * -defaultGravity, defaultGravity * (1-Mathf.Abs(hori)));
@@ -80,7 +80,7 @@ public class TiltGravity : MonoBehaviour
         }
         else if (hori < -0.4f)
         {
-            on = true;
+            tilted = true;
             Physics2D.gravity = new Vector2(hori * -defaultGravity, defaultGravity * (1-Mathf.Abs(hori)));
 
             if (!leftGroup.activeSelf)
@@ -113,10 +113,10 @@ public class TiltGravity : MonoBehaviour
         }
         else
         {
-            // on makes the reset happen once per return to level instead of every step.
-            if (on)
+            // tilted makes the reset happen once per return to level instead of every step.
+            if (tilted)
             {
-                on = false;
+                tilted = false;
                 if (rightGroup.activeSelf)
                 {
                     rightGroup.SetActive(false);
