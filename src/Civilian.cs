@@ -34,8 +34,8 @@ public class Civilian : MonoBehaviour
 			anim.SetTrigger ("Female");
 
 		// One random value is used on all three axes, so the sprite scales evenly.
-		float col = Random.Range (0.024f, 0.042f);
-        transform.localScale = new Vector3(col, col, col);
+		float scale = Random.Range (0.024f, 0.042f);
+        transform.localScale = new Vector3(scale, scale, scale);
 
         transform.localPosition = new Vector3(0f, Random.Range(-0.008f, 0.007f), 0f);
         rend.color = CivilianManager.instance.civColor[Random.Range(0, CivilianManager.instance.civColor.Length)];
