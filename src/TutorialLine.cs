@@ -25,8 +25,8 @@ public class TutorialLine : MonoBehaviour
     {
         // Scales the line width with screen height, so at 570 pixels tall the width is 16, and at
         // 1140 pixels it is 32.
-        float ratioToThree = Screen.height / 570f;
-        float rope_width = 16 * ratioToThree;
+        float heightRatio = Screen.height / 570f;
+        float lineWidth = 16 * heightRatio;
 
         // Bounded by splinePoints, so pos must have at least as many entries as splinePoints.
         for (int i = 0; i < splinePoints.Count; i++)
@@ -36,7 +36,7 @@ public class TutorialLine : MonoBehaviour
 
         // The spline is sampled into segments + 1 points, so valid indices into points3 run from 0
         // to 30.
-        spline = new VectorLine("Spline", new List<Vector3>(segments + 1), balls, rope_width, LineType.Continuous);
+        spline = new VectorLine("Spline", new List<Vector3>(segments + 1), balls, lineWidth, LineType.Continuous);
         spline.MakeSpline(splinePoints.ToArray(), segments, false);
         spline.color = Color.white;
         spline.textureScale = 1f;
