@@ -25,7 +25,7 @@ public class PhysicsTest : MonoBehaviour
 		// Placing the line 1 unit in front of this object's z keeps it drawn in front.
 		worldPos.z = transform.position.z - 1f;
 
-		m_curLine = (Transform)Instantiate(m_line, worldPos, Quaternion.identity);
+		m_curLine = Instantiate(m_line, worldPos, Quaternion.identity);
 
 		m_lineRenderer = m_curLine.GetComponent<LineRenderer>();
 
@@ -58,9 +58,9 @@ public class PhysicsTest : MonoBehaviour
 			m_segmentPos.Add(worldPos);
 			m_vertCount += 1;
         
-        foreach (GameObject ga in tutorials_2)
+        foreach (GameObject tutorial in tutorials_2)
         {
-            ga.SetActive(false);
+            tutorial.SetActive(false);
         }
 	}
 
@@ -85,8 +85,8 @@ public class PhysicsTest : MonoBehaviour
 
 		polyCol.tag = "Line";
 
-		Vector2 pos1 = (Vector2)((Vector3)m_segmentPos [n - 1]);
-		Vector2 pos2 = (Vector2)((Vector3)m_segmentPos [n]);
+		Vector2 pos1 = (Vector3)m_segmentPos [n - 1];
+		Vector2 pos2 = (Vector3)m_segmentPos [n];
 
 		// When both x values are equal the slope is infinite, so slopeOffset becomes -0 and the
 		// offset is horizontal, which suits a vertical segment.
