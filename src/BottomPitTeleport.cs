@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class BottomPitTeleport : MonoBehaviour
 {
-    float tp;
+    float topY;
 
 	// Use this for initialization
 	void Start ()
     {
         // Only y is replaced on contact, so an item keeps its x and z and reappears at the top.
         // The top is 28.3 when MainMenuManager.IPX is set and 21 otherwise.
-        tp = MainMenuManager.IPX ? 28.3f : 21.0f;
+        topY = MainMenuManager.IPX ? 28.3f : 21.0f;
         if (MainMenuManager.IPX)
             transform.Translate(new Vector3(0, -1, 0));	
 	}
@@ -17,7 +17,7 @@ public class BottomPitTeleport : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         Vector3 pos = other.transform.position;
-        pos.y = tp;
+        pos.y = topY;
         other.transform.position = pos;
     }
 }
