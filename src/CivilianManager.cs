@@ -22,15 +22,15 @@ public class CivilianManager : MonoBehaviour
     {
         // The target count grows with shop level; level 2 gives 4 + 2 × 2 = 8.
         int civsAmount = 4 + ShopManager.instance.shopLevel * 2;
-        int civInactive = 0;
+        int civActive = 0;
         foreach (GameObject g in civs)
         {
             if (g.activeSelf)
-                civInactive++;
+                civActive++;
         }
 
         // Tops up by the difference. FindACiv does nothing once every civilian is active.
-        for (int i = 0; i < civsAmount - civInactive; i++)
+        for (int i = 0; i < civsAmount - civActive; i++)
         {
             FindACiv();
         }
