@@ -4,11 +4,11 @@ public class DrawCollider : MonoBehaviour
 {
     public GameObject[] tutorials_2;
 
-    float downTimer;
+    float clickCount;
 
     void Update()
     {
-        print(downTimer);
+        print(clickCount);
     }
 
     /// <summary>
@@ -16,9 +16,9 @@ public class DrawCollider : MonoBehaviour
     /// </summary>
     void OnMouseDown()
     {
-        downTimer++;
+        clickCount++;
         print("working");
-        if (downTimer > 1)
+        if (clickCount > 1)
         {
             foreach (GameObject g in tutorials_2) //hide all tutorials arrow
             {
