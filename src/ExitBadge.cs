@@ -61,8 +61,8 @@ public class ExitBadge : MonoBehaviour
     /// </summary>
     void CinematicCheck()
     {
-        int levelID = LevelManager.instance.world;
-        switch (levelID)
+        int world = LevelManager.instance.world;
+        switch (world)
         {
             case 1:
                 // The flag is set right after the story starts, so it never replays on later badge
@@ -71,7 +71,7 @@ public class ExitBadge : MonoBehaviour
                 {
                     StoryManager.instance.StartStory("suburb3");
                     PlayerPrefs.SetInt("suburb3", 1);
-                    Analytix.WorldComplete(levelID, PlayerPrefs.GetInt("w1_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
+                    Analytix.WorldComplete(world, PlayerPrefs.GetInt("w1_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
                 }
                 break;
             case 2:
@@ -79,7 +79,7 @@ public class ExitBadge : MonoBehaviour
                 {
                     StoryManager.instance.StartStory("tropica3");
                     PlayerPrefs.SetInt("tropica3", 1);
-                    Analytix.WorldComplete(levelID, PlayerPrefs.GetInt("w2_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
+                    Analytix.WorldComplete(world, PlayerPrefs.GetInt("w2_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
                 }
                 break;
             case 3:
@@ -87,7 +87,7 @@ public class ExitBadge : MonoBehaviour
                 {
                     StoryManager.instance.StartStory("bigcity3");
                     PlayerPrefs.SetInt("bigcity3", 1);
-                    Analytix.WorldComplete(levelID, PlayerPrefs.GetInt("w3_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
+                    Analytix.WorldComplete(world, PlayerPrefs.GetInt("w3_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
                 }
                 break;
             case 4:
@@ -95,7 +95,7 @@ public class ExitBadge : MonoBehaviour
                 {
                     StoryManager.instance.StartStory("skyrose3");
                     PlayerPrefs.SetInt("skyrose3", 1);
-                    Analytix.WorldComplete(levelID, PlayerPrefs.GetInt("w4_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
+                    Analytix.WorldComplete(world, PlayerPrefs.GetInt("w4_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
                 }
                 break;
             case 5:
@@ -103,7 +103,7 @@ public class ExitBadge : MonoBehaviour
                 {
                     StoryManager.instance.StartStory("winter3");
                     PlayerPrefs.SetInt("winter3", 1);
-                    Analytix.WorldComplete(levelID, PlayerPrefs.GetInt("w5_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
+                    Analytix.WorldComplete(world, PlayerPrefs.GetInt("w5_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
                 }
                 break;
             case 6:
@@ -111,7 +111,7 @@ public class ExitBadge : MonoBehaviour
                 {
                     StoryManager.instance.StartStory("dream3");
                     PlayerPrefs.SetInt("dream3", 1);
-                    Analytix.WorldComplete(levelID, PlayerPrefs.GetInt("w6_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
+                    Analytix.WorldComplete(world, PlayerPrefs.GetInt("w6_totalStar"), PlayerPrefs.GetInt("Cash"), ShopManager.instance.dogsOwned, ShopManager.instance.birdsOwned, ShopManager.instance.catsOwned, AdMaster.instance.petrolCount, ShopManager.instance.shopLevel);
                 }
                 break;
         }
