@@ -21,15 +21,15 @@ public class Lv1TryAgainListener : MonoBehaviour {
         {
             yield return new WaitForSeconds(0.3f);
         }
-        int lastInt = dog.m_need;
+        int lastNeed = dog.m_need;
 
         yield return new WaitForSeconds(1);
 
         // Keeps waiting while m_need changed during the last second, so the result is judged only
         // once feeding settles.
-        while (lastInt != dog.m_need)
+        while (lastNeed != dog.m_need)
         {
-            lastInt = dog.m_need;
+            lastNeed = dog.m_need;
             yield return new WaitForSeconds(1);
             print("Ill Wait Abit...");
         }
@@ -47,7 +47,7 @@ public class Lv1TryAgainListener : MonoBehaviour {
         {
             yield return new WaitForSeconds(0.3f);
         }
-        int lastInt = dog.m_need;
+        int lastNeed = dog.m_need;
 
         yield return new WaitForSeconds(1);
         float timer = 0;
