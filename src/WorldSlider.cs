@@ -24,18 +24,18 @@ public class WorldSlider : MonoBehaviour
         {
             if (Input.GetTouch(0).phase == TouchPhase.Moved)
             {
-                Vector2 teouchDeleta = Input.GetTouch(0).deltaPosition;
+                Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
                 // Moves opposite to the finger delta, so the content follows the swipe.
-                transform.Translate(-teouchDeleta.x, 0,0);
+                transform.Translate(-touchDelta.x, 0,0);
             }
         }
         if (Input.touchCount > 0)
         {
             if (Input.GetTouch(0).phase == TouchPhase.Ended)
             {
-                Vector2 teouchDeleta = Input.GetTouch(0).deltaPosition;
+                Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
 
-                if (teouchDeleta.x > 5)
+                if (touchDelta.x > 5)
                 {
                     // Rounds to the nearest multiple of goalGrid; with goalGrid 100 and x 240 the
                     // goal is 200.
@@ -45,7 +45,7 @@ public class WorldSlider : MonoBehaviour
                     // Limits the goal to 0 to 80, since minimum stays at its default of 0.
                     goal = Mathf.Clamp(goal, minimum, maximum);
                 }
-                if (teouchDeleta.x < -5)
+                if (touchDelta.x < -5)
                 {
                     
                     
