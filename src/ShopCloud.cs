@@ -7,15 +7,14 @@ public class ShopCloud : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // Despite the names, yPos is used for x and xPos for y.
-        float yPos = Random.Range(-0.35f, 0.35f);
-        float xPos = Random.Range(-0.125f, 0.33f);
+        float xPos = Random.Range(-0.35f, 0.35f);
+        float yPos = Random.Range(-0.125f, 0.33f);
         float ranScale = Random.Range(0.05f, 0.2f);
         // The speed is in local units per second, and Translate moves in the cloud's own space.
         speed = Random.Range (0.002f, 0.02f);
         GetComponent<SpriteRenderer>().sprite = CivilianManager.instance.cloudType[Random.Range(0, CivilianManager.instance.cloudType.Length)];
         transform.localScale = new Vector3(ranScale, ranScale, ranScale);
-        transform.localPosition = new Vector3(yPos, xPos, 0);
+        transform.localPosition = new Vector3(xPos, yPos, 0);
         if (Random.Range(0, 2) == 0)
         {
             StartCoroutine("MoveRight");
