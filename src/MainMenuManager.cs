@@ -21,9 +21,9 @@ public class MainMenuManager : MonoBehaviour
         Camera cam = Camera.main;
         // Matching on the aspect rounded to two decimals lets nearby screen ratios share a case;
         // any ratio not listed keeps the camera as set in the scene.
-        string str = cam.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-        print("ASPECT IS : " + str);
-        switch (str)
+        string aspect = cam.aspect.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+        print("ASPECT IS : " + aspect);
+        switch (aspect)
         {
             case "0.75": //4:3 - ipad
                 cam.orthographicSize = 17.7f;
