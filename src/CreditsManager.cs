@@ -51,9 +51,9 @@ public class CreditsManager : MonoBehaviour {
 		if (obj != lastObject) {
 			// Page objects must be named by their index, which also selects the toggle, so togs
 			// and panel need matching order.
-			int c = int.Parse (obj.name);
+			int page = int.Parse (obj.name);
 			
-			togs[c].value = true;
+			togs[page].value = true;
 			
 			lastObject = obj;
 			
@@ -62,7 +62,7 @@ public class CreditsManager : MonoBehaviour {
 			}
 			
 			
-			if (c == 0) {
+			if (page == 0) {
 				left_collider.enabled = false;
 				left_button.SetState (UIButtonColor.State.Disabled, true);
 			} else {
@@ -70,7 +70,7 @@ public class CreditsManager : MonoBehaviour {
 				left_button.SetState (UIButtonColor.State.Normal, true);
 			}
 			
-			if (c == panel.Length - 1) {
+			if (page == panel.Length - 1) {
 				right_collider.enabled = false;
 				right_button.SetState (UIButtonColor.State.Disabled, true);
 				creditsText.text = "Our Other Games!";
@@ -84,18 +84,18 @@ public class CreditsManager : MonoBehaviour {
 	
 	
 	public void SiftLeft () {
-		int num = int.Parse (center.centeredObject.name);
+		int page = int.Parse (center.centeredObject.name);
 		
-		if (num > 0) {
-			center.CenterOn (panel[num-1]);
+		if (page > 0) {
+			center.CenterOn (panel[page-1]);
 		}
 	}
 	
 	public void SiftRight () {
-		int num = int.Parse (center.centeredObject.name);
+		int page = int.Parse (center.centeredObject.name);
 		
-		if (num < panel.Length - 1) {
-			center.CenterOn (panel[num+1]);
+		if (page < panel.Length - 1) {
+			center.CenterOn (panel[page+1]);
 		}
 	}
 	
