@@ -19,13 +19,13 @@ public class SpriteSlider : MonoBehaviour {
 	}
 
 	IEnumerator startIt () {
-		// Random.Range with ints excludes the upper bound, so x is 0 or 1 and only the first two
+		// Random.Range with ints excludes the upper bound, so startIndex is 0 or 1 and only the first two
 		// start positions are used.
-		int x = Random.Range(0,2);
+		int startIndex = Random.Range(0,2);
 
 		for(int i = 0; i < sprites.Length; i++) {
 			if(sprites[i].transform.position.x >= 19) {
-				sprites[i].transform.position = startPosition[x].transform.position;
+				sprites[i].transform.position = startPosition[startIndex].transform.position;
 			}
 			yield return new WaitForEndOfFrame();
 		}
