@@ -35,8 +35,8 @@ public class TeleportInput : MonoBehaviour {
             other.transform.position = m_output.exit.position;
             if (SoundMaster.me) SoundMaster.me.PlayDynamic(39, Random.Range(0.95f, 1.05f));
 
-            float velocity = other.attachedRigidbody.velocity.magnitude;
-            other.attachedRigidbody.velocity = m_output.transform.up * velocity;
+            float speed = other.attachedRigidbody.velocity.magnitude;
+            other.attachedRigidbody.velocity = m_output.transform.up * speed;
 
             PulseBoth();
         }
