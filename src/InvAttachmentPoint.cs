@@ -28,7 +28,7 @@ public class InvAttachmentPoint : MonoBehaviour
 			if (mPrefab != null)
 			{
 				Transform t = transform;
-				mChild = (GameObject)Instantiate(mPrefab, t.position, t.rotation);
+				mChild = Instantiate(mPrefab, t.position, t.rotation);
 
 				Transform c = mChild.transform;
 				c.parent = t;

@@ -27,7 +27,7 @@ public class PetSpawner : MonoBehaviour {
 		// The name doubles as a path under Resources/Pets, so prefab names must match "dog_00" and
 		// similar.
 		GameObject prefab = Resources.Load("Pets/" + assetString) as GameObject;
-		GameObject go = Instantiate(prefab, transform.position, transform.rotation) as GameObject;
+		GameObject go = Instantiate(prefab, transform.position, transform.rotation);
 		go.transform.parent = gameObject.transform.parent;
 		go.transform.localScale = gameObject.transform.localScale;
 

@@ -10,7 +10,7 @@ public class QuickyCode : MonoBehaviour
 
 	public void WingWing()
 	{
-		if ((bool)SoundMaster.me)
+		if (SoundMaster.me)
 		{
 			SoundMaster.me.PlaySound(36);
 		}
@@ -84,7 +84,7 @@ public class QuickyCode : MonoBehaviour
 
 	public void KillBGM()
 	{
-		if ((bool)SoundMaster.me)
+		if (SoundMaster.me)
 		{
 			SoundMaster.me.DuckBGM();
 		}
