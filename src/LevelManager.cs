@@ -100,9 +100,9 @@ public class LevelManager : MonoBehaviour {
 			int score = 0;
 		for (levelIndex=0;levelIndex<counter;levelIndex++)
 		{
-			if (levels[levelIndex].dalock == true)
+			if (levels[levelIndex].Locked == true)
 			{
-				levels[levelIndex].dalock = false;
+				levels[levelIndex].Locked = false;
 			}
 		}
 		//Collector for leaderboard
@@ -110,7 +110,7 @@ public class LevelManager : MonoBehaviour {
 		{
 			if (b.n_stars > 0)
 			{
-				b.dalock = false;
+				b.Locked = false;
 				score += b.n_stars;
 			}
 		}
@@ -282,7 +282,7 @@ public class LevelManager : MonoBehaviour {
 		{
 			foreach (LevelSelectButton l in levels)
 			{
-				l.dalock = false;
+				l.Locked = false;
 			}	
 			PlayerPrefs.SetInt ("levelsUnlocked", 72);
 			

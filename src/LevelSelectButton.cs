@@ -19,7 +19,7 @@ public class LevelSelectButton : MonoBehaviour {
     /// Every assignment runs CheckLock, so the collider, label and lock icon stay in line with
     /// locked.
     /// </summary>
-    public bool dalock { get { return locked; } set
+    public bool Locked { get { return locked; } set
         {
             locked = value;
             CheckLock();

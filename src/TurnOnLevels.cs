@@ -13,7 +13,7 @@ public class TurnOnLevels : MonoBehaviour {
         {
             foreach (LevelSelectButton button in managerScript.levels)
             {
-                button.dalock = false;
+                button.Locked = false;
             }
 
             PlayerPrefs.SetInt("levelsUnlocked", 72);
